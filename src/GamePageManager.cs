@@ -59,14 +59,14 @@ public abstract class GamePageManager : BasePageManager {
 	}
 
 	void OnAdsShowHandler(AdType at){
-		if (at == AdType.Interstitial) {
+		if (at == AdType.AdTypeInterstitialAds) {
 			// Game time stops only for interstitials; the remove handler restores normal speed.
 			Time.timeScale = 0f;
 		}
 	}
 
 	void OnAdsRemoveHandler(AdType at){
-		if (at == AdType.Interstitial) {
+		if (at == AdType.AdTypeInterstitialAds) {
 			Time.timeScale = 1f;
 		}
 	}

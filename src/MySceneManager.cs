@@ -74,15 +74,15 @@ public class MySceneManager : MonoBehaviour
 
         // Subscribe only when the ad actually showed; otherwise remove the black screen at once so
         // the player is never left blocked.
-        if(PluginManager.Instance.adsPlugin.ShowAd(AdType.INTERSTITIAL))
+        if(PluginManager.Instance.adsPlugin.ShowAd(AdType.AdTypeInterstitialAds))
             PluginManager.Instance.OnAdsWillRemoveHandler += OnAdsWillRemoveHandler;
         else
-            OnAdsWillRemoveHandler(AdType.INTERSTITIAL);
+            OnAdsWillRemoveHandler(AdType.AdTypeInterstitialAds);
     }
 
     void OnAdsWillRemoveHandler(AdType adType)
     {
-        if(adType == AdType.INTERSTITIAL)
+        if(adType == AdType.AdTypeInterstitialAds)
         {
             DestoryBlackScreen();
             // Unsubscribing here means one interstitial close ends one black-screen episode; if

@@ -104,7 +104,7 @@ public class SceneLoading2 : MonoBehaviour
         // An ad is only tried when no unlock purchase has been made; if ShowAd returns false the
         // overlay fades out instead.
         if (IsShowInsAd && !UnlockManager.instance.isFullUnlocked && !UnlockManager.instance.isAdsUnlocked &&
-			PluginManager.Instance.adsPlugin.ShowAd ((int)AdType.AdTypeInterstitialAds))
+			PluginManager.Instance.adsPlugin.ShowAd (AdType.AdTypeInterstitialAds))
         {
             // The ad close handler removes the overlay later; until then the cover is black and
             // the group is transparent.

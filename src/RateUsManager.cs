@@ -1,0 +1,45 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// The rate-us pop-up: Rate opens the store page and remembers it; Close just closes.
+/// </summary>
+public class RateUsManager : MonoBehaviour
+{
+	const string Words = "Do you like this game? Please rate us!";
+
+	public static RateUsManager Show()
+	{
+		GameObject go = new GameObject("RateUs");
+		go.AddComponent<Canvas>().sortingOrder = 20;
+		go.AddComponent<Image>().color = new Color(0, 0, 0, 0.6f);
+		RateUsManager rate = go.AddComponent<RateUsManager>();
+		GameObject text = new GameObject("Text");
+		text.transform.SetParent(go.transform, false);
+		text.AddComponent<Text>().text = Words;
+		AddButton(go.transform, "RateButton", new Vector3(-120, -100, 0)).AddListener(rate.Rate);
+		AddButton(go.transform, "CloseButton", new Vector3(120, -100, 0)).AddListener(rate.Close);
+		return rate;
+	}
+
+	static UIButtonDown AddButton(Transform parent, string name, Vector3 pos)
+	{
+		GameObject button = new GameObject(name);
+		button.transform.SetParent(parent, false);
+		button.transform.localPosition = pos;
+		button.AddComponent<Image>();
+		return button.AddComponent<UIButtonDown>();
+	}
+
+	public void Rate()
+	{
+		GameData.Instance.touchedRateUs = true;
+		Application.OpenURL("market://details?id=" + Application.identifier);
+		Close();
+	}
+
+	public void Close()
+	{
+		Destroy(gameObject);
+	}
+}
