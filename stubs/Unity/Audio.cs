@@ -8,6 +8,9 @@ namespace UnityEngine
     {
         public float length { get; internal set; } = 1;
 
+        public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) =>
+            new AudioClip { name = name, length = (float)lengthSamples / frequency };
+
         // Length from a WAV header (byte rate and data size); other files count as one second.
         internal static float LengthOf(string file)
         {

@@ -73,6 +73,7 @@ namespace UnityEngine
 
         public T GetComponentInChildren<T>(bool includeInactive = false) => (T)(object)Walk(m_transform, includeInactive).SelectMany(g => g.comps).FirstOrDefault(c => c is T && !c.destroyed);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Walk(m_transform, includeInactive).SelectMany(g => g.comps).Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
+        public T[] GetComponents<T>() => comps.Where(c => c is T && !c.destroyed).Cast<T>().ToArray();
 
         static IEnumerable<GameObject> Walk(Transform t, bool inactive)
         {
