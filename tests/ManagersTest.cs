@@ -1,0 +1,89 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class ManagersTest
+{
+	// A level page behind the level lock: the lock pop-up stays while the purchase is unpaid,
+	// and the level begins once a purchase the test approved goes through.
+	[Fact]
+	public void LevelLockHoldsUntilLevelsPackIsBought()
+	{
+		Play.Begin();
+		GameData.Instance.CurrentLevelId = 3;
+		Play.Obj("Canvas");
+		Play.Add<LevelManager>("PageManager");
+		Assert.True(Play.Until(() => LockPopup() != null, 5));
+		var popup = LockPopup();
+		bool began = false;
+		var removed = popup.removed;
+		popup.removed = () => { began = true; removed(); };
+
+		popup.OnBuy();
+		Play.Run(0.5f);
+		Assert.False(began);
+		Assert.True(popup != null);
+		Assert.True(UnlockManager.instance.Islocked(UnlockManager.UnLockTime.UnLockInTime, "Level_3", StoreManager.MiniStoreType.LEVEL_SCENE));
+
+		Billing.BillingService.Approve(AppConfigs.Iapid_Levels);
+		popup.OnBuy();
+		Play.Run(0.5f);
+		Assert.True(began);
+		Assert.True(popup == null);
+		Assert.True(UnlockManager.instance.isLevelsUnlocked);
+		Assert.Equal("", Play.Scene);
+	}
+
+	static ScenLockedController LockPopup() => GameObject.Find("/Canvas").GetComponentInChildren<ScenLockedController>();
+
+	[Fact]
+	public void LockPopupClosedUnpaidGoesBackToMap()
+	{
+		Play.Begin();
+		GameData.Instance.CurrentLevelId = 5;
+		Play.Obj("Canvas");
+		Play.Add<LevelManager>("PageManager");
+		Assert.True(Play.Until(() => LockPopup() != null, 5));
+		LockPopup().OnClose();
+		Assert.True(Play.Until(() => Play.Scene == MySceneManager.MapScene, 10));
+	}
+
+	[Fact]
+	public void DialogueTablePlaysPageByPageToItsEnd()
+	{
+		Play.Begin();
+		Play.Obj("Canvas");
+		var steps = new List<string>();
+		bool ended = false;
+		var popup = DialogPopManager.Show(GameData.Instance.projectPrivateSymbol + "/DialogConfigLevel_story1", () => ended = true,
+			step => steps.Add("play " + step), step => steps.Add("stop " + step));
+		Assert.True(Play.Until(() => ended, 60));
+		Assert.Equal(new[] { "play 1", "stop 1", "play 2", "stop 2" }, steps.GetRange(0, 4));
+		Assert.Equal("stop " + steps.Count / 2, steps[steps.Count - 1]);
+		Assert.True(popup == null);
+	}
+
+	// The page buttons ask before they leave: no keeps the scene, yes goes to the map.
+	[Fact]
+	public void ConfirmDialogAnswersNoThenYes()
+	{
+		Play.Begin();
+		EngineHost.SceneBuilders["L1Decoration"] = () => Play.Obj("Canvas");
+		UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("L1Decoration");
+		Play.Run(0.1f);
+		UIButtonShow.ShowUIButton();
+		var map = GameObject.Find("MapButton").GetComponent<UIButtonDown>();
+
+		Play.Tap(map);
+		Play.Run(1);
+		Play.Tap(GameObject.Find("2No").transform);
+		Play.Run(3);
+		Assert.Equal("L1Decoration", Play.Scene);
+		Assert.Null(GameObject.Find("2No"));
+
+		Play.Tap(map);
+		Play.Run(1);
+		Play.Tap(GameObject.Find("1Yes").transform);
+		Assert.True(Play.Until(() => Play.Scene == MySceneManager.MapScene, 10));
+	}
+}

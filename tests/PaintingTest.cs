@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class PaintingTest
+{
+	// Wiping the canvas row by row finishes the tool at 97 %: its finish event, finished, sent back.
+	[Fact]
+	public void WipeToolFinishesWhenCanvasIsCovered()
+	{
+		Play.Begin();
+		Play.Obj("Canvas");
+		Play.Add<Indicators>("Indicators");
+		var painter = Play.Add<RenderTexturePainter>("face", null, 1, 0);
+		painter.isErase = true;
+		var checker = painter.gameObject.AddComponent<PaintCompleteChecker>();
+		var tool = Play.Add<ScribleCheckCleanTool>("sponge", null, -3, -2);
+		tool.gameObject.AddComponent<UGUIDrag>();
+		tool.painterCanvas = new[] { painter };
+		tool._checkers = checker;
+		bool finished = false;
+		tool.onAllFinishEvent.AddListener(() => finished = true);
+		Play.Run(0.1f);
+
+		Play.Drag(tool, new Vector3(1, 0, 0), new Vector3(2, 0, 0));
+		Assert.False(finished);
+		Assert.False(tool.toolFinished);
+
+		var zigzag = new List<Vector3>();
+		for (int row = 0; row <= 8; row++)
+			zigzag.Add(new Vector3(row % 2 == 0 ? 0 : 2, -1 + row * 0.25f, 0));
+		Play.Drag(tool, zigzag.ToArray());
+		Assert.True(checker.Progress >= 0.97f);
+		Assert.True(finished);
+		Assert.True(tool.toolFinished);
+		Assert.Equal(new Vector3(-3, -2, 0), tool.transform.position);
+	}
+
+	[Fact]
+	public void OneStrokeOverHalfTheCanvasIsHalfDone()
+	{
+		Play.Begin();
+		var checker = Play.Add<PaintCompleteChecker>("canvas");
+		checker.brushRadius = 0.5f;
+		foreach (float y in new[] { -1f, 0f, 1f })
+			checker.Drawing(Camera.main.WorldToScreenPoint(new Vector3(-0.5f, y, 0)));
+		checker.EndDraw();
+		Assert.InRange(checker.Progress, 0.45f, 0.55f);
+		checker.Reset();
+		Assert.Equal(0, checker.Progress);
+	}
+}

@@ -1,0 +1,64 @@
+using UnityEngine;
+using Xunit;
+
+public class ToolsTest
+{
+	static DragHoverTool Tool(Transform plate, Transform targets)
+	{
+		var tool = Play.Add<DragHoverTool>("tool1", plate, -3, -2);
+		tool.gameObject.AddComponent<UGUIDrag>();
+		tool.collidersContainer = targets;
+		return tool;
+	}
+
+	// A drop that misses sends the tool back; a drop on its target raises the level's handler.
+	[Fact]
+	public void DropOnTargetRaisesHandlerAndMissGoesBack()
+	{
+		Play.Begin();
+		Play.Add<Indicators>("Indicators");
+		var targets = Play.Obj("Targets").transform;
+		var bed = Play.Target("bed", targets, 2, 1);
+		var tool = Tool(Play.Obj("Plate").transform, targets);
+		DragHoverTool hovered = null;
+		tool.OnToolsHoverEvent.AddListener(t => hovered = t);
+		Play.Run(0.1f);
+
+		Play.Drag(tool, new Vector3(0, 2, 0));
+		Assert.Null(hovered);
+		Assert.Equal(new Vector3(-3, -2, 0), tool.transform.position);
+
+		Play.DragTo(tool, bed);
+		Assert.Same(tool, hovered);
+		Assert.Same(bed, tool.HoverCol);
+		Assert.Equal(new Vector3(-3, -2, 0), tool.transform.position);
+	}
+
+	// A tool locked by the store (L1's lockTool) can't be dragged until its pack is bought.
+	[Fact]
+	public void StoreLockedToolDragsOnlyOnceItsPackIsBought()
+	{
+		Play.Begin();
+		Play.Obj("Content");
+		var targets = Play.Obj("Targets").transform;
+		var bed = Play.Target("bed", targets, 2, 1);
+		var ui = Play.Add<L1DecorationUI>("UI");
+		var tool = Tool(ui.transform, targets);
+		bool hovered = false;
+		tool.OnToolsHoverEvent.AddListener(t => hovered = true);
+		ui.lockTool(tool, ui.get2ndToolLockId(tool), StoreManager.MiniStoreType.DECORATION);
+		Play.Run(0.1f);
+
+		Play.DragTo(tool, bed);
+		Play.Tap(tool);
+		Assert.False(hovered);
+		Assert.True(tool.isLocked);
+
+		Billing.BillingService.Approve(AppConfigs.Iapid_Decoration);
+		Play.Tap(tool);
+		Play.Run(0.5f);
+		Assert.False(tool.isLocked);
+		Play.DragTo(tool, bed);
+		Assert.True(hovered);
+	}
+}
