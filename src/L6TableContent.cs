@@ -180,7 +180,7 @@ public class L6TableContent : MonoBehaviour
         Transform TTrans = _UICanver.transform.Find("TableTouch");
         TTrans.GetComponent<UIButtonDown>().RemoveListener(onTableTouch);
         // The white flash covers the screen while the character moves off and the table view is
-        // placed, and setTableToPlay fades it again before the tools show.
+        // placed, and setTableToPlay fades it out before the tools show.
         _shineWhite.gameObject.SetActive(true);
         _shineWhite.DOFade(1, 0.6f).OnComplete(() =>
             {
@@ -194,7 +194,7 @@ public class L6TableContent : MonoBehaviour
     {
         _tableTrs.parent.localPosition = new Vector3(0.8f, 0f, 0f);
         _tableTrs.parent.localScale = Vector3.one;
-        _shineWhite.DOFade(1, 0.6f).SetDelay(0.4f).OnComplete(() =>
+        _shineWhite.DOFade(0, 0.6f).SetDelay(0.4f).OnComplete(() =>
             {
                 _shineWhite.gameObject.SetActive(false);
                 showPlayUI();
