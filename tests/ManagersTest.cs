@@ -58,8 +58,8 @@ public class ManagersTest
 		var popup = DialogPopManager.Show(GameData.Instance.projectPrivateSymbol + "/DialogConfigLevel_story1", () => ended = true,
 			step => steps.Add("play " + step), step => steps.Add("stop " + step));
 		Assert.True(Play.Until(() => ended, 60));
-		Assert.Equal(new[] { "play 1", "stop 1", "play 2", "stop 2" }, steps.GetRange(0, 4));
-		Assert.Equal("stop " + steps.Count / 2, steps[steps.Count - 1]);
+		// No voice clips ship: each page plays for its voTime and the next follows, with no stop step.
+		Assert.Equal(new[] { "play 1", "play 2", "play 3", "play 4" }, steps);
 		Assert.True(popup == null);
 	}
 
