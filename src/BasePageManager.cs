@@ -18,10 +18,12 @@ public class BasePageManager : MonoBehaviour
 		StartCoroutine(PreLoad());
 	}
 
-	// The page's objects are all built by the time the next frame runs.
+	// The page's objects are all built by the time the next frame runs. Under the loading overlay
+	// the page takes over its removal at once, before the overlay's own load ends and removes it too.
 	IEnumerator PreLoad()
 	{
-		yield return null;
+		if (SceneLoading2.current == null)
+			yield return null;
 		PreLoadComplete();
 	}
 
