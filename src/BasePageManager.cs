@@ -18,11 +18,12 @@ public class BasePageManager : MonoBehaviour
 		StartCoroutine(PreLoad());
 	}
 
-	// The page's objects are all built by the time the next frame runs.
+	// The page's objects are all built before any Start, so the page takes the loading overlay over
+	// at once, before the loader's own LoadScene would start removing it a second time.
 	IEnumerator PreLoad()
 	{
-		yield return null;
 		PreLoadComplete();
+		yield break;
 	}
 
 	protected virtual void PreLoadComplete()
