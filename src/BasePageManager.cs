@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Collections;
 
 /// <summary>
 /// Base of the page managers: preloads the page, then calls PreLoadComplete.
@@ -13,17 +12,10 @@ public class BasePageManager : MonoBehaviour
 		StartPreLoad();
 	}
 
+	// The page's objects are all built before any Start, so nothing is left to load: the page takes
+	// the loading overlay over at once, before the loader's own LoadScene would remove it a second time.
 	protected void StartPreLoad()
 	{
-		StartCoroutine(PreLoad());
-	}
-
-	// The page's objects are all built by the time the next frame runs. Under the loading overlay
-	// the page takes over its removal at once, before the overlay's own load ends and removes it too.
-	IEnumerator PreLoad()
-	{
-		if (SceneLoading2.current == null)
-			yield return null;
 		PreLoadComplete();
 	}
 
