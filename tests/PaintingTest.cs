@@ -49,4 +49,36 @@ public class PaintingTest
 		checker.Reset();
 		Assert.Equal(0, checker.Progress);
 	}
+
+	// The paint tool finishes once its checker reaches 97 %; the line pen draws in its colour.
+	[Fact]
+	public void PaintToolFinishesAndLinePenDrawsItsColour()
+	{
+		Play.Begin();
+		Play.Obj("Canvas");
+		Play.Add<Indicators>("Indicators");
+		var painter = Play.Add<RenderTexturePainter>("card", null, 1, 0);
+		var brush = Play.Add<PaintOnCheckTool>("brush", null, -3, -2);
+		brush.gameObject.AddComponent<UGUIDrag>();
+		brush.painterCanvas = painter;
+		brush._checkers = painter.gameObject.AddComponent<PaintCompleteChecker>();
+		bool painted = false;
+		brush.onPaintFinishEvt.AddListener(() => painted = true);
+		var pen = Play.Add<LinePaintTool>("pen", null, -3, 2);
+		pen.gameObject.AddComponent<UGUIDrag>();
+		pen.painterCanvas = painter;
+		pen.PenColor = new Color(1, 0, 0, 1);
+		Play.Run(0.1f);
+
+		var zigzag = new List<Vector3>();
+		for (int row = 0; row <= 8; row++)
+			zigzag.Add(new Vector3(row % 2 == 0 ? 0 : 2, -1 + row * 0.25f, 0));
+		Play.Drag(brush, zigzag.ToArray());
+		Assert.True(painted);
+		Assert.True(brush.toolFinished);
+
+		Play.Drag(pen, new Vector3(0.2f, 0, 0), new Vector3(1.8f, 0, 0));
+		Assert.Equal(new Color(1, 0, 0, 1), painter.renderTexture.GetPixel(64, 64));
+		Assert.Equal(RenderTexturePainter.PaintType.DrawLine, painter.paintType);
+	}
 }

@@ -61,4 +61,38 @@ public class ToolsTest
 		Play.DragTo(tool, bed);
 		Assert.True(hovered);
 	}
+
+	// The watering can visits each of its points, tilting and dropping water, then goes back;
+	// the drop animation's event plays the drop sound.
+	[Fact]
+	public void WateringCanWatersEachPointThenGoesBack()
+	{
+		Play.Begin();
+		Play.Add<Indicators>("Indicators");
+		var targets = Play.Obj("Targets").transform;
+		var plant = Play.Target("plant", targets, 2, 0);
+		var can = Play.Add<DragWaterDropTool>("can", null, -3, -2);
+		can.gameObject.AddComponent<UGUIDrag>();
+		can.collidersContainer = targets;
+		can.tool_default_Image = Play.Add<UnityEngine.UI.Image>("image", can.transform);
+		var water = Play.Add<Animator>("water", can.transform);
+		var drop = water.gameObject.AddComponent<WaterDropEvt>();
+		can._movePosTrans = new[] { Play.Obj("p1", null, 1, 1).transform, Play.Obj("p2", null, 3, 1).transform };
+		bool watered = false;
+		can.OnHoverconfirmEvent.AddListener(() => watered = true);
+		Play.Run(0.1f);
+
+		Play.DragTo(can, plant);
+		Assert.False(plant.enabled);
+		Assert.True(Play.Until(() => can.transform.position == new Vector3(3, 1, 0), 3));
+		Assert.Equal("waterDrop", water.currentState);
+		Assert.True(Play.Until(() => watered, 10));
+		Assert.True(can.toolFinished);
+		Assert.Equal("New State", water.currentState);
+		Play.Run(0.5f);
+		Assert.Equal(new Vector3(-3, -2, 0), can.transform.position);
+
+		drop.onAnimEventTouch();
+		Assert.Contains(AudioManager.Instance.Playing, s => s.clip.name == "drop");
+	}
 }
