@@ -197,7 +197,7 @@ public class DialogPopManager : UIManager
 			}
 
 			// Without a voice clip the bubble is not scaled in; delayAgainShow fires the play
-			// callback and advances the page by timer alone.
+			// callback and ends the page by timer alone.
 			if(_AudioClip!=null)
 			{
 				showDialog();
@@ -248,8 +248,7 @@ public class DialogPopManager : UIManager
 				_playcb(_talkDataIndex);
 
 		yield return new WaitForSeconds(_delayTime);
-		_talkDataIndex ++;
-		setDialogData();
+		hideDialog();
 	}
 
 	IEnumerator againShow()

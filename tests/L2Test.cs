@@ -112,7 +112,7 @@ public class L2Test
 	{
 		Open();
 		var s = scene;
-		Assert.Equal("standby_nohair", s._AdrModel.animator.currentState);
+		Assert.Equal("m2_1", s._AdrModel.animator.currentState);
 		Assert.False(Tool("tool2").GetComponent<UGUIDrag>().enabled);
 
 		Play.DragTo(Tool("tool1"), Target("BagArea"));

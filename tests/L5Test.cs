@@ -236,6 +236,7 @@ public class L5Test
 		Assert.Equal("hair1_2", s._mainHairBackSpr.sprite.name);
 		Assert.Equal("hair1_1", s._AdrMainModel.meshTextures["hair_up_1"].name);
 		Assert.True(Play.Until(() => s._ryaModel.state.GetCurrent(0).AnimationName == "lv5-1", 5));
+		Assert.True(Play.Until(() => AudioManager.Instance.Playing.Exists(a => a.clip.name == "honk"), 10));
 		var atlas = (IDictionary)Play.Get(AtlasResourceManager.Instance, "_objData");
 		Assert.True(atlas.Contains("L5MakeAdr"));
 

@@ -211,10 +211,10 @@ public class L6Test
 		Play.DragTo(tools["tool5"], spots["candleSpot"]);
 		Assert.Equal(1f, content._CandelSpr.color.a);
 
-		// The closing dialogue's six pages, then the zoom to the candle and the Map.
+		// The closing dialogue's six pages (she goes back to standby as it ends), then the zoom to the candle and the Map.
 		Assert.True(Play.Until(() => content._blackHoleMask.gameObject.activeSelf, 40));
 		Assert.Equal("m6_3", content._AdrMainModel.animator.currentState);
-		Assert.Equal("lv6-4", content._RyaModel.state.GetCurrent(0).AnimationName);
+		Assert.Equal("standby", content._RyaModel.state.GetCurrent(0).AnimationName);
 		Assert.True(Play.Until(() => Play.Scene == "Map", 20));
 		Play.Restart();
 		Assert.Equal(7, GameData.Instance.MaxCompleteLevel);

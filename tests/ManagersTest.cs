@@ -58,8 +58,8 @@ public class ManagersTest
 		var popup = DialogPopManager.Show(GameData.Instance.projectPrivateSymbol + "/DialogConfigLevel_story1", () => ended = true,
 			step => steps.Add("play " + step), step => steps.Add("stop " + step));
 		Assert.True(Play.Until(() => ended, 60));
-		// No voice clips ship: each page plays for its voTime and the next follows, with no stop step.
-		Assert.Equal(new[] { "play 1", "play 2", "play 3", "play 4" }, steps);
+		// No voice clips ship: each page plays for its voTime, then ends, and the next follows.
+		Assert.Equal(new[] { "play 1", "stop 1", "play 2", "stop 2", "play 3", "stop 3", "play 4", "stop 4" }, steps);
 		Assert.True(popup == null);
 	}
 

@@ -91,6 +91,11 @@ public class StoryMapTest
 		Assert.True(Play.Until(() => GameObject.Find("DialogPop(Clone)") != null, 5));
 		Assert.True(Play.Until(() => story._storys[1].localPosition == Vector3.zero, 8));
 		Assert.Equal(Vector3.zero, story._storys[0].localPosition);
+		Assert.NotEqual(Vector3.zero, story._storys[2].localPosition);
+		// Panels 2 to 4 slide in as pages 2 to 4 end.
+		Assert.True(Play.Until(() => story._storys[4].localPosition == Vector3.zero, 12));
+		Assert.Equal(Vector3.zero, story._storys[2].localPosition);
+		Assert.Equal(Vector3.zero, story._storys[3].localPosition);
 		Assert.Equal(MySceneManager.StoryScene, Play.Scene);
 
 		// The dialogue ends (four pages of 2 s), then the loading overlay brings the map, once.
