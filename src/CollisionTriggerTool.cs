@@ -51,12 +51,9 @@ public class CollisionTriggerTool : BaseTool
     protected virtual void OnToolHoverOut() {
     }
 
-    Collider2D[] hoverColliders() {
+    // The enabled colliders, on active objects, that contain the point.
+    internal static Collider2D[] hoverColliders(Collider2D[] colliders, Vector2 point) {
         List<Collider2D> hovered = new List<Collider2D>();
-        if (m_drag == null) {
-            return hovered.ToArray();
-        }
-        Vector2 point = m_drag.triggerPoint;
         foreach (Collider2D col in colliders) {
             if (col != null && col.enabled && col.gameObject.activeInHierarchy && col.OverlapPoint(point)) {
                 hovered.Add(col);
@@ -73,7 +70,7 @@ public class CollisionTriggerTool : BaseTool
 
     protected override void OnDragTool(UGUIDrag drag, PointerEventData eventData) {
         base.OnDragTool(drag, eventData);
-        Collider2D[] hovered = hoverColliders();
+        Collider2D[] hovered = hoverColliders(colliders, drag.triggerPoint);
         if (hovered.Length > 0) {
             m_isHover = true;
             OnToolHover(hovered);

@@ -17,18 +17,9 @@ public class RateUsManager : MonoBehaviour
 		GameObject text = new GameObject("Text");
 		text.transform.SetParent(go.transform, false);
 		text.AddComponent<Text>().text = Words;
-		AddButton(go.transform, "RateButton", new Vector3(-120, -100, 0)).AddListener(rate.Rate);
-		AddButton(go.transform, "CloseButton", new Vector3(120, -100, 0)).AddListener(rate.Close);
+		UIButtonDown.Create(go.transform, "RateButton", new Vector3(-120, -100, 0)).AddListener(rate.Rate);
+		UIButtonDown.Create(go.transform, "CloseButton", new Vector3(120, -100, 0)).AddListener(rate.Close);
 		return rate;
-	}
-
-	static UIButtonDown AddButton(Transform parent, string name, Vector3 pos)
-	{
-		GameObject button = new GameObject(name);
-		button.transform.SetParent(parent, false);
-		button.transform.localPosition = pos;
-		button.AddComponent<Image>();
-		return button.AddComponent<UIButtonDown>();
 	}
 
 	public void Rate()

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -68,16 +67,10 @@ public class SpriteCollisionTriggerTool : MonoBehaviour
     }
 
     protected virtual void OnDragTool(SpriteDrag drag) {
-        List<Collider2D> hovered = new List<Collider2D>();
-        Vector2 point = drag.triggerPoint;
-        foreach (Collider2D col in colliders) {
-            if (col != null && col.enabled && col.gameObject.activeInHierarchy && col.OverlapPoint(point)) {
-                hovered.Add(col);
-            }
-        }
-        if (hovered.Count > 0) {
+        Collider2D[] hovered = CollisionTriggerTool.hoverColliders(colliders, drag.triggerPoint);
+        if (hovered.Length > 0) {
             m_isHover = true;
-            OnToolHover(hovered.ToArray());
+            OnToolHover(hovered);
         } else if (m_isHover) {
             m_isHover = false;
             OnToolHoverOut();

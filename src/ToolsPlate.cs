@@ -10,7 +10,7 @@ public class ToolsPlate : MonoBehaviour
     private Vector3 m_scale;
     private bool m_init;
 
-    void init() {
+    protected void init() {
         if (!m_init) {
             m_init = true;
             m_scale = transform.localScale;
@@ -26,6 +26,9 @@ public class ToolsPlate : MonoBehaviour
     public void hideTools(float delay = 0) {
         init();
         transform.DOKill();
-        transform.DOScale(Vector3.zero, 0.3f).SetDelay(delay).SetEase(Ease.InBack);
+        transform.DOScale(Vector3.zero, 0.3f).SetDelay(delay).SetEase(Ease.InBack).OnComplete(OnHidden);
+    }
+
+    protected virtual void OnHidden() {
     }
 }

@@ -13,6 +13,15 @@ public class UIButtonDown : MonoBehaviour, IPointerDownHandler
     private Action m_onDown;
     private Action<GameObject> m_onDownObj;
 
+    // A button made in code: an Image to touch and this component, at pos under the parent.
+    public static UIButtonDown Create(Transform parent, string name, Vector3 pos) {
+        GameObject button = new GameObject(name);
+        button.transform.SetParent(parent, false);
+        button.transform.localPosition = pos;
+        button.AddComponent<UnityEngine.UI.Image>();
+        return button.AddComponent<UIButtonDown>();
+    }
+
     // An empty path makes the button silent.
     public string SetTouchSound { set { m_touchSound = value; } }
 

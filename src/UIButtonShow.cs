@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -19,8 +18,8 @@ public class UIButtonShow : MonoBehaviour
 			m_current = go.AddComponent<UIButtonShow>();
 			// The map button is left out on the Map itself.
 			if (SceneManager.GetActiveScene().name != MySceneManager.MapScene)
-				AddButton(go.transform, "MapButton", new Vector3(-450, 330, 0)).AddListener(m_current.OnMapButton);
-			AddButton(go.transform, "HomeButton", new Vector3(-350, 330, 0)).AddListener(m_current.OnHomeButton);
+				UIButtonDown.Create(go.transform, "MapButton", new Vector3(-450, 330, 0)).AddListener(m_current.OnMapButton);
+			UIButtonDown.Create(go.transform, "HomeButton", new Vector3(-350, 330, 0)).AddListener(m_current.OnHomeButton);
 		}
 		m_current.gameObject.SetActive(true);
 	}
@@ -29,15 +28,6 @@ public class UIButtonShow : MonoBehaviour
 	{
 		if (m_current != null)
 			m_current.gameObject.SetActive(false);
-	}
-
-	static UIButtonDown AddButton(Transform parent, string name, Vector3 pos)
-	{
-		GameObject button = new GameObject(name);
-		button.transform.SetParent(parent, false);
-		button.transform.localPosition = pos;
-		button.AddComponent<Image>();
-		return button.AddComponent<UIButtonDown>();
 	}
 
 	public void OnMapButton()

@@ -161,9 +161,7 @@ public class L1Test
 		Assert.Equal("m1_6", adr.currentState);
 		Assert.Equal("standby", c._isabelModel.state.GetCurrent(0).AnimationName);
 		Assert.False(((IDictionary)Play.Get(AtlasResourceManager.Instance, "_objData")).Contains("L1Decoration"));
-		Play.Restart();
-		Assert.Equal(2, GameData.Instance.MaxCompleteLevel);
-		Assert.Equal(1, GameData.Instance.CharacterSitLevelId);
+		Play.AssertLevelSaved(1);
 	}
 
 	[Fact]

@@ -155,10 +155,7 @@ public class L2Test
 		Play.Run(0.1f);
 		Assert.Null(SceneLoading2.current);
 
-		Play.Restart();
-		Assert.Equal(2, GameData.Instance.CharacterSitLevelId);
-		Assert.Equal(3, GameData.Instance.MaxCompleteLevel);
-		Assert.Equal(255, GameData.Instance.GetLevelIn(2));
+		Play.AssertLevelSaved(2);
 	}
 
 	[Fact]

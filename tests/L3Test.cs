@@ -222,10 +222,7 @@ public class L3Test
 		PluginManager.Instance.adsPlugin.CloseAd();
 		Assert.True(Play.Until(() => SceneLoading2.current == null, 5));
 
-		Play.Restart();
-		Assert.Equal(3, GameData.Instance.CharacterSitLevelId);
-		Assert.Equal(4, GameData.Instance.MaxCompleteLevel);
-		Assert.Equal(255, GameData.Instance.GetLevelIn(3));
+		Play.AssertLevelSaved(3);
 	}
 
 	[Fact]

@@ -103,9 +103,7 @@ public class L4Test
 		Assert.Equal("m4_3", musicChangedOn);
 		Assert.Equal(1, Slot("boy/bow_tie2").a);
 
-		Play.Restart();
-		Assert.Equal(5, GameData.Instance.MaxCompleteLevel);
-		Assert.Equal(4, GameData.Instance.CharacterSitLevelId);
+		Play.AssertLevelSaved(4);
 	}
 
 	// Every step as the player plays it, from the opening dialogue to the Map.

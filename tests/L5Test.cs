@@ -242,8 +242,7 @@ public class L5Test
 
 		Assert.True(Play.Until(() => Play.Scene == "Map", 30));
 		Assert.False(atlas.Contains("L5MakeAdr"));
-		Play.Restart();
-		Assert.Equal(6, GameData.Instance.MaxCompleteLevel);
+		Play.AssertLevelSaved(5);
 	}
 
 	[Fact]

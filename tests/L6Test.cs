@@ -216,10 +216,7 @@ public class L6Test
 		Assert.Equal("m6_3", content._AdrMainModel.animator.currentState);
 		Assert.Equal("standby", content._RyaModel.state.GetCurrent(0).AnimationName);
 		Assert.True(Play.Until(() => Play.Scene == "Map", 20));
-		Play.Restart();
-		Assert.Equal(7, GameData.Instance.MaxCompleteLevel);
-		Assert.Equal(6, GameData.Instance.CharacterSitLevelId);
-		Assert.Equal(255, GameData.Instance.GetLevelIn(6));
+		Play.AssertLevelSaved(6);
 	}
 
 	[Fact]

@@ -171,10 +171,7 @@ public class L7Test
 		var text = c._BlackCover.transform.Find("Text").GetComponent<Text>();
 		Assert.True(Play.Until(() => text.text.EndsWith("next game!"), 30));
 		Assert.True(Play.Until(() => Play.Scene == "Map", 20));
-		Play.Restart();
-		Assert.Equal(8, GameData.Instance.MaxCompleteLevel);
-		Assert.Equal(7, GameData.Instance.CharacterSitLevelId);
-		Assert.Equal(255, GameData.Instance.GetLevelIn(7));
+		Play.AssertLevelSaved(7);
 	}
 
 	[Fact]

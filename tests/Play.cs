@@ -4,6 +4,7 @@ using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
+using Xunit;
 
 // The shared test helper: a clean start, objects as a scene holds them, and the player's touches.
 public static class Play
@@ -27,6 +28,15 @@ public static class Play
 		typeof(DressData).GetField("m_instance", Any).SetValue(null, null);
 		GameData.Instance.loadDatas();
 		UnlockManager.instance.loadData();
+	}
+
+	// A level's end as a new run reads it: the player sits on that level and the next one is open.
+	public static void AssertLevelSaved(int level)
+	{
+		Restart();
+		Assert.Equal(level, GameData.Instance.CharacterSitLevelId);
+		Assert.Equal(level + 1, GameData.Instance.MaxCompleteLevel);
+		Assert.Equal(255, GameData.Instance.GetLevelIn(level));
 	}
 
 	public static string Scene => SceneManager.GetActiveScene().name;
