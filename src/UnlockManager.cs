@@ -18,14 +18,18 @@ public class UnlockManager
 
 	public static readonly UnlockManager instance = new UnlockManager();
 
-	// The flags are read from PlayerPrefs each time, so they follow what was saved.
-	public bool isFullUnlocked { get { return Bought(FullKey); } }
-	public bool isDecorationUnlocked { get { return Bought(DecorationKey); } }
-	public bool isLevelsUnlocked { get { return Bought(LevelsKey); } }
-	public bool isAdsUnlocked { get { return Bought(AdsKey); } }
+	public bool isFullUnlocked { get; private set; }
+	public bool isDecorationUnlocked { get; private set; }
+	public bool isLevelsUnlocked { get; private set; }
+	public bool isAdsUnlocked { get; private set; }
 
+	// Reads the bought packs from PlayerPrefs.
 	public void loadData()
 	{
+		isFullUnlocked = Bought(FullKey);
+		isDecorationUnlocked = Bought(DecorationKey);
+		isLevelsUnlocked = Bought(LevelsKey);
+		isAdsUnlocked = Bought(AdsKey);
 		Debug.Log("UnlockManager: bought full=" + isFullUnlocked + " decoration=" + isDecorationUnlocked + " levels=" + isLevelsUnlocked + " ads=" + isAdsUnlocked);
 	}
 
@@ -79,6 +83,7 @@ public class UnlockManager
 			{
 				PlayerPrefs.SetInt(key, 1);
 				PlayerPrefs.Save();
+				loadData();
 				if (key == FullKey || key == AdsKey)
 					PluginManager.Instance.IsAdRemovedByIAP = true;
 				if (eventName != null)
