@@ -14,19 +14,20 @@ public class ManagersTest
 		Play.Obj("Canvas");
 		Play.Add<LevelManager>("PageManager");
 		Assert.True(Play.Until(() => LockPopup() != null, 5));
+		Play.Run(0.1f);
 		var popup = LockPopup();
 		bool began = false;
 		var removed = popup.removed;
 		popup.removed = () => { began = true; removed(); };
 
-		popup.OnBuy();
+		Play.Tap(popup.transform.Find("BuyButton"));
 		Play.Run(0.5f);
 		Assert.False(began);
 		Assert.True(popup != null);
 		Assert.True(UnlockManager.instance.Islocked(UnlockManager.UnLockTime.UnLockInTime, "Level_3", StoreManager.MiniStoreType.LEVEL_SCENE));
 
 		Billing.BillingService.Approve(AppConfigs.Iapid_Levels);
-		popup.OnBuy();
+		Play.Tap(popup.transform.Find("BuyButton"));
 		Play.Run(0.5f);
 		Assert.True(began);
 		Assert.True(popup == null);
@@ -44,7 +45,8 @@ public class ManagersTest
 		Play.Obj("Canvas");
 		Play.Add<LevelManager>("PageManager");
 		Assert.True(Play.Until(() => LockPopup() != null, 5));
-		LockPopup().OnClose();
+		Play.Run(0.1f);
+		Play.Tap(LockPopup().transform.Find("CloseButton"));
 		Assert.True(Play.Until(() => Play.Scene == MySceneManager.MapScene, 10));
 	}
 

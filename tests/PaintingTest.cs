@@ -4,6 +4,15 @@ using Xunit;
 
 public class PaintingTest
 {
+	// Rows a quarter apart, back and forth over the 2 x 2 canvas standing at (1, 0).
+	static Vector3[] Zigzag()
+	{
+		var points = new List<Vector3>();
+		for (int row = 0; row <= 8; row++)
+			points.Add(new Vector3(row % 2 == 0 ? 0 : 2, -1 + row * 0.25f, 0));
+		return points.ToArray();
+	}
+
 	// Wiping the canvas row by row finishes the tool at 97 %: its finish event, finished, sent back.
 	[Fact]
 	public void WipeToolFinishesWhenCanvasIsCovered()
@@ -13,6 +22,8 @@ public class PaintingTest
 		Play.Add<Indicators>("Indicators");
 		var painter = Play.Add<RenderTexturePainter>("face", null, 1, 0);
 		painter.isErase = true;
+		painter.sourceTexture = Resources.Load<Texture2D>("DUG1002/border_");
+		painter.ShowScribbleComplete();
 		var checker = painter.gameObject.AddComponent<PaintCompleteChecker>();
 		var tool = Play.Add<ScribleCheckCleanTool>("sponge", null, -3, -2);
 		tool.gameObject.AddComponent<UGUIDrag>();
@@ -26,11 +37,11 @@ public class PaintingTest
 		Assert.False(finished);
 		Assert.False(tool.toolFinished);
 
-		var zigzag = new List<Vector3>();
-		for (int row = 0; row <= 8; row++)
-			zigzag.Add(new Vector3(row % 2 == 0 ? 0 : 2, -1 + row * 0.25f, 0));
-		Play.Drag(tool, zigzag.ToArray());
+		Assert.Equal(1, painter.renderTexture.GetPixel(64, 100).a);
+
+		Play.Drag(tool, Zigzag());
 		Assert.True(checker.Progress >= 0.97f);
+		Assert.Equal(0, painter.renderTexture.GetPixel(64, 100).a);
 		Assert.True(finished);
 		Assert.True(tool.toolFinished);
 		Assert.Equal(new Vector3(-3, -2, 0), tool.transform.position);
@@ -50,7 +61,8 @@ public class PaintingTest
 		Assert.Equal(0, checker.Progress);
 	}
 
-	// The paint tool finishes once its checker reaches 97 %; the line pen draws in its colour.
+	// The paint tool finishes once its checker reaches 97 %; the line pen draws its colour, and its
+	// colourful line changes colour along the way.
 	[Fact]
 	public void PaintToolFinishesAndLinePenDrawsItsColour()
 	{
@@ -70,15 +82,15 @@ public class PaintingTest
 		pen.PenColor = new Color(1, 0, 0, 1);
 		Play.Run(0.1f);
 
-		var zigzag = new List<Vector3>();
-		for (int row = 0; row <= 8; row++)
-			zigzag.Add(new Vector3(row % 2 == 0 ? 0 : 2, -1 + row * 0.25f, 0));
-		Play.Drag(brush, zigzag.ToArray());
+		Play.Drag(brush, Zigzag());
 		Assert.True(painted);
 		Assert.True(brush.toolFinished);
 
 		Play.Drag(pen, new Vector3(0.2f, 0, 0), new Vector3(1.8f, 0, 0));
 		Assert.Equal(new Color(1, 0, 0, 1), painter.renderTexture.GetPixel(64, 64));
-		Assert.Equal(RenderTexturePainter.PaintType.DrawLine, painter.paintType);
+
+		pen.isColorful = true;
+		Play.Drag(pen, new Vector3(0.2f, 0.5f, 0), new Vector3(1.8f, 0.5f, 0));
+		Assert.NotEqual(painter.renderTexture.GetPixel(20, 96), painter.renderTexture.GetPixel(100, 96));
 	}
 }

@@ -32,6 +32,16 @@ public class ToolsTest
 		Assert.Same(tool, hovered);
 		Assert.Same(bed, tool.HoverCol);
 		Assert.Equal(new Vector3(-3, -2, 0), tool.transform.position);
+		// A second-level item dropped on its target is pasted there.
+		var item = Play.Add<CollisionClickTool>("curtain_1", null, -3, 2);
+		item.gameObject.AddComponent<UGUIDrag>();
+		var window = Play.Target("window", Play.Obj("Windows").transform, 0, 3);
+		item.collidersContainer = window.transform.parent;
+		Collider2D pastedOn = null;
+		item.OnPastered += (t, col) => pastedOn = col;
+		Play.Run(0.1f);
+		Play.DragTo(item, window);
+		Assert.Same(window, pastedOn);
 	}
 
 	// A tool locked by the store (L1's lockTool) can't be dragged until its pack is bought.
