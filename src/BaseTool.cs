@@ -9,13 +9,9 @@ using UnityEngine.UI;
 /// </summary>
 public class BaseTool : MonoBehaviour
 {
-    [SerializeField]
-    private string m_toolName;
     public bool toolFinished;
     public string clickToolSoundPath;
     public string startDragVoicePath;
-    // Looped while dragging; its id is kept in m_dragingToolSoundId.
-    public string dragingToolSoundPath;
     public Image tool_default_Image;
     [SerializeField]
     protected ParticleSystem dragingParticle;
@@ -31,15 +27,9 @@ public class BaseTool : MonoBehaviour
     private bool m_locked;
     private bool m_touchEnable = true;
 
-    /// <summary>
-    /// Without a name of its own the tool is named after its object (menu items are renamed).
-    /// </summary>
-    public string toolName {
-        get { return string.IsNullOrEmpty(m_toolName) ? name : m_toolName; }
-        set { m_toolName = value; }
-    }
+    // A tool is named after its object (menu items are renamed).
+    public string toolName { get { return name; } }
     public bool isLocked { get { return m_locked; } }
-    public UnityEvent OnToolStartEvent { get { return m_OnToolStart; } }
     public UnityEvent OnDragBeganEvent { get { return m_OnDragBegan; } }
     public UnityEvent OnDragEndEvent { get { return m_OnDragEnd; } }
 
@@ -124,9 +114,6 @@ public class BaseTool : MonoBehaviour
         if (!string.IsNullOrEmpty(startDragVoicePath)) {
             AudioManager.Instance.PlaySoundEffect(startDragVoicePath);
         }
-        if (!string.IsNullOrEmpty(dragingToolSoundPath) && m_dragingToolSoundId == null) {
-            m_dragingToolSoundId = AudioManager.Instance.PlayMusic(dragingToolSoundPath, 1, true, false, true);
-        }
         if (dragingParticle) {
             dragingParticle.Play();
         }
@@ -148,14 +135,10 @@ public class BaseTool : MonoBehaviour
         m_OnDragEnd.Invoke();
     }
 
-    // The drag is over (dropped or sent back): the drag sound and particles stop.
+    // The drag is over (dropped or sent back): the drag particles stop.
     internal void dragStopped() {
         if (dragingParticle) {
             dragingParticle.Stop();
-        }
-        if (!string.IsNullOrEmpty(m_dragingToolSoundId)) {
-            AudioManager.Instance.StopMusicByGUID(m_dragingToolSoundId);
-            m_dragingToolSoundId = null;
         }
     }
 

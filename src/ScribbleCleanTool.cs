@@ -8,8 +8,7 @@ public class ScribbleCleanTool : BaseTool {
 
     protected override void OnDragTool(UGUIDrag drag, PointerEventData eventData) {
         base.OnDragTool(drag, eventData);
-        Transform pos = drag.triggerPos == null ? drag.dragTarget : drag.triggerPos;
-        Vector3 screenPos = Camera.main.WorldToScreenPoint(pos.position);
+        Vector3 screenPos = Camera.main.WorldToScreenPoint(drag.triggerPoint);
         foreach (RenderTexturePainter painter in painterCanvas) {
             painter.Drawing(screenPos);
         }

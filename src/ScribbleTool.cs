@@ -8,8 +8,7 @@ public class ScribbleTool : BaseTool {
 
     protected override void OnDragTool(UGUIDrag drag, PointerEventData eventData) {
         base.OnDragTool(drag, eventData);
-        Transform pos = drag.triggerPos == null ? drag.dragTarget : drag.triggerPos;
-        painterCanvas.Drawing(Camera.main.WorldToScreenPoint(pos.position));
+        painterCanvas.Drawing(Camera.main.WorldToScreenPoint(drag.triggerPoint));
     }
 
     protected override void OnDragToolEnd(UGUIDrag drag, PointerEventData eventData) {

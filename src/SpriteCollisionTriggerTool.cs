@@ -83,9 +83,6 @@ public class SpriteCollisionTriggerTool : MonoBehaviour
             OnToolHoverOut();
         }
         removeIndicators();
-        if (drag.backOnMiss && drag.isActiveAndEnabled) {
-            drag.BackPosition();
-        }
     }
 
     internal void dragBegin(SpriteDrag drag) {

@@ -5,13 +5,11 @@ using UnityEngine.EventSystems;
 /// <summary>
 /// Drags a sprite object with the pointer (keeping its z and grab offset), a little enlarged, and
 /// reports the drag to the SpriteCollisionTriggerTool on the same object. A sprite stays where it
-/// is dropped unless backOnMiss is set.
+/// is dropped.
 /// </summary>
 public class SpriteDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
     public Transform triggerPos;
-    // A drop on no target sends the sprite back.
-    public bool backOnMiss;
 
     private SpriteCollisionTriggerTool m_tool;
     private Vector3 m_homePos;

@@ -21,7 +21,6 @@ public class UGUIDrag : MonoBehaviour, IPointerDownHandler, IBeginDragHandler, I
     private bool m_dragged;
     private Tween m_backTween;
 
-    public bool isDragging { get { return m_dragging; } }
     // True once a drag began since the last pointer down.
     public bool isDragged { get { return m_dragged; } }
     public Vector3 triggerPoint { get { init(); return (triggerPos != null ? triggerPos : dragTarget).position; } }
