@@ -10,10 +10,9 @@ using UnityEngine.UI;
 public class ToolsImageLoader : MonoBehaviour
 {
     public event Action OnSelectItem;
-    // Made in code as a "btn_select" child when the prefab has none.
+    // Made in code as a "btn_select" child.
     public UIButtonDown selectBtn;
 
-    private bool m_init;
     private bool m_shown;
 
     void Awake() {
@@ -21,17 +20,14 @@ public class ToolsImageLoader : MonoBehaviour
     }
 
     void init() {
-        if (m_init) {
+        if (selectBtn != null) {
             return;
         }
-        m_init = true;
-        if (selectBtn == null) {
-            GameObject btn = new GameObject("btn_select");
-            btn.transform.SetParent(transform, false);
-            btn.transform.localPosition = new Vector3(0, -1.5f, 0);
-            btn.AddComponent<Image>();
-            selectBtn = btn.AddComponent<UIButtonDown>();
-        }
+        GameObject btn = new GameObject("btn_select");
+        btn.transform.SetParent(transform, false);
+        btn.transform.localPosition = new Vector3(0, -1.5f, 0);
+        btn.AddComponent<Image>();
+        selectBtn = btn.AddComponent<UIButtonDown>();
         selectBtn.transform.localScale = Vector3.zero;
         selectBtn.enabled = false;
     }

@@ -84,8 +84,6 @@ public class UnlockManager
 				PlayerPrefs.SetInt(key, 1);
 				PlayerPrefs.Save();
 				loadData();
-				if (key == FullKey || key == AdsKey)
-					PluginManager.Instance.IsAdRemovedByIAP = true;
 				if (eventName != null)
 					Messenger.DispatchEvent(eventName);
 			}
