@@ -1,13 +1,13 @@
 using System;
 using UnityEngine;
 
-// Share of its canvas (canvasWidth x canvasHeight world units centred on its position) covered by strokes, on a grid.
+// Share of its canvas (the painter's, RenderTexturePainter.CanvasSize square, centred on its position) covered by strokes, on a grid.
 public class PaintCompleteChecker : MonoBehaviour {
 
-    public float canvasWidth = 2f, canvasHeight = 2f;
-    // World units; the default matches the painter's round pen at brushScale 1 on its default canvas.
+    const float Size = RenderTexturePainter.CanvasSize;
+    const int GridSize = 64;
+    // World units; the default matches the painter's round pen at brushScale 1.
     public float brushRadius = 0.25f;
-    public int gridSize = 64;
 
     bool[] _cells;
     int _covered;
@@ -43,16 +43,16 @@ public class PaintCompleteChecker : MonoBehaviour {
 
     // Marks the cells whose centre lies within brushRadius of the segment a-b (canvas-centred coordinates).
     void Cover(float ax, float ay, float bx, float by) {
-        int n = gridSize;
+        const int n = GridSize;
         if (_cells == null) _cells = new bool[n * n];
-        float cw = canvasWidth / n, ch = canvasHeight / n, r = brushRadius;
-        int i0 = Cell(Math.Min(ax, bx) - r, canvasWidth), i1 = Cell(Math.Max(ax, bx) + r, canvasWidth);
-        int j0 = Cell(Math.Min(ay, by) - r, canvasHeight), j1 = Cell(Math.Max(ay, by) + r, canvasHeight);
+        float c = Size / n, r = brushRadius;
+        int i0 = Cell(Math.Min(ax, bx) - r), i1 = Cell(Math.Max(ax, bx) + r);
+        int j0 = Cell(Math.Min(ay, by) - r), j1 = Cell(Math.Max(ay, by) + r);
         float dx = bx - ax, dy = by - ay, l2 = dx * dx + dy * dy;
         for (int j = j0; j <= j1; j++)
             for (int i = i0; i <= i1; i++) {
                 if (_cells[j * n + i]) continue;
-                float px = (i + 0.5f) * cw - canvasWidth / 2 - ax, py = (j + 0.5f) * ch - canvasHeight / 2 - ay;
+                float px = (i + 0.5f) * c - Size / 2 - ax, py = (j + 0.5f) * c - Size / 2 - ay;
                 float t = l2 > 0 ? Math.Clamp((px * dx + py * dy) / l2, 0f, 1f) : 0f;
                 float ex = px - t * dx, ey = py - t * dy;
                 if (ex * ex + ey * ey <= r * r) {
@@ -62,7 +62,7 @@ public class PaintCompleteChecker : MonoBehaviour {
             }
     }
 
-    int Cell(float v, float size) {
-        return Math.Clamp((int)Math.Floor((v + size / 2) / size * gridSize), 0, gridSize - 1);
+    static int Cell(float v) {
+        return Math.Clamp((int)Math.Floor((v + Size / 2) / Size * GridSize), 0, GridSize - 1);
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-// Paints on the CPU into its own texture. Its canvas is canvasWidth x canvasHeight world units centred on its position.
+// Paints on the CPU into its own texture. Its canvas is CanvasSize x CanvasSize world units centred on its position.
 public class RenderTexturePainter : MonoBehaviour {
 
     public enum PaintType { Scribble, DrawLine, DrawColorfulLine }
@@ -13,10 +13,10 @@ public class RenderTexturePainter : MonoBehaviour {
     public bool isErase;
     // Scribble strokes reveal this picture (penColor when none); ShowScribbleComplete shows all of it.
     public Texture2D sourceTexture;
-    public float canvasWidth = 2f, canvasHeight = 2f;
-    public int renderTextureWidth = 128, renderTextureHeight = 128;
+    public const float CanvasSize = 2f;
+    const int TexSize = 128;
     // Diameter in pixels of the round pen used when penTex is null.
-    public int penSize = 32;
+    const int PenSize = 32;
 
     Texture2D _tex;
     Color[] _pixels;
@@ -29,8 +29,8 @@ public class RenderTexturePainter : MonoBehaviour {
     public Texture2D renderTexture {
         get {
             if (_tex == null) {
-                _tex = new Texture2D(renderTextureWidth, renderTextureHeight, TextureFormat.RGBA32, false);
-                _pixels = new Color[renderTextureWidth * renderTextureHeight];
+                _tex = new Texture2D(TexSize, TexSize, TextureFormat.RGBA32, false);
+                _pixels = new Color[TexSize * TexSize];
                 _tex.SetPixels(_pixels);
                 _tex.Apply();
             }
@@ -41,8 +41,8 @@ public class RenderTexturePainter : MonoBehaviour {
     public void Drawing(Vector3 screenPos) {
         Texture2D tex = renderTexture;
         Vector3 w = Camera.main.ScreenToWorldPoint(screenPos);
-        float x = ((w.x - transform.position.x) / canvasWidth + 0.5f) * tex.width;
-        float y = ((w.y - transform.position.y) / canvasHeight + 0.5f) * tex.height;
+        float x = ((w.x - transform.position.x) / CanvasSize + 0.5f) * tex.width;
+        float y = ((w.y - transform.position.y) / CanvasSize + 0.5f) * tex.height;
         UpdatePen();
         if (!_drawing) {
             _drawing = true;
@@ -79,8 +79,8 @@ public class RenderTexturePainter : MonoBehaviour {
 
     // The pen's alpha mask at its current size: penTex scaled by brushScale, or a round pen.
     void UpdatePen() {
-        int pw = Math.Max(1, (int)((penTex != null ? penTex.width : penSize) * brushScale));
-        int ph = Math.Max(1, (int)((penTex != null ? penTex.height : penSize) * brushScale));
+        int pw = Math.Max(1, (int)((penTex != null ? penTex.width : PenSize) * brushScale));
+        int ph = Math.Max(1, (int)((penTex != null ? penTex.height : PenSize) * brushScale));
         if (_pen != null && pw == _pw && ph == _ph && _penFrom == penTex) return;
         _pw = pw; _ph = ph; _penFrom = penTex;
         _pen = new float[pw * ph];
