@@ -4,8 +4,8 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// The store lock on a tool: a lock image child and a locked tool. A tap starts the purchase of
-/// shopType; once that pack is bought the lock goes, the tool is unlocked and UnlockedAction runs.
+/// The store lock on a tool (the level locks the tool itself): a lock image child. A tap starts the
+/// purchase of shopType; once that pack is bought the lock goes and UnlockedAction runs.
 /// </summary>
 public class LockIcon : MonoBehaviour, IPointerDownHandler
 {
@@ -23,14 +23,6 @@ public class LockIcon : MonoBehaviour, IPointerDownHandler
     void Start() {
         if (!isLocked) {
             return;
-        }
-        if (!UnlockManager.instance.Islocked(unlockTime, id, shopType)) {
-            unlock();
-            return;
-        }
-        BaseTool tool = GetComponent<BaseTool>();
-        if (tool != null) {
-            tool.SetLocked();
         }
         m_lockImg = new GameObject("LockImg");
         m_lockImg.transform.SetParent(transform, false);
@@ -68,10 +60,6 @@ public class LockIcon : MonoBehaviour, IPointerDownHandler
         if (m_lockImg != null) {
             Destroy(m_lockImg);
             m_lockImg = null;
-        }
-        BaseTool tool = GetComponent<BaseTool>();
-        if (tool != null) {
-            tool.SetUnlocked();
         }
         if (UnlockedAction != null) {
             UnlockedAction(this);
