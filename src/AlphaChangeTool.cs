@@ -33,10 +33,7 @@ public class AlphaChangeTool : CollisionTriggerTool
             }
         }
         finishTool();
-        removeIndicators();
-        SetDragEnable(false);
-        SetTouchEnable(false);
-        m_drag.BackPosition();
+        dropTool();
         m_OnAlphaFinish.Invoke();
     }
 

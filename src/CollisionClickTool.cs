@@ -19,14 +19,8 @@ public class CollisionClickTool : CollisionTriggerTool, IPointerClickHandler
     }
 
     protected override void OnToolHover(Collider2D[] hoverObjs) {
-        foreach (Collider2D col in hoverObjs) {
-            removeIndicators();
-            SetDragEnable(false);
-            SetTouchEnable(false);
-            m_drag.BackPosition();
-            pasted(col);
-            break;
-        }
+        dropTool();
+        pasted(hoverObjs[0]);
     }
 
     void pasted(Collider2D col) {

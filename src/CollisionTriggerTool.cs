@@ -41,11 +41,16 @@ public class CollisionTriggerTool : BaseTool
     /// By default a hit is a drop: hints go, the tool goes back and onHoverCollisionsEvt is raised.
     /// </summary>
     protected virtual void OnToolHover(Collider2D[] hoverObjs) {
+        dropTool();
+        m_onHoverCollisionsEvt.Invoke();
+    }
+
+    // A drop: hints go, the tool can't be dragged or touched and goes back.
+    protected void dropTool() {
         removeIndicators();
         SetDragEnable(false);
         SetTouchEnable(false);
         m_drag.BackPosition();
-        m_onHoverCollisionsEvt.Invoke();
     }
 
     protected virtual void OnToolHoverOut() {

@@ -25,15 +25,9 @@ public class DragHoverTool : CollisionTriggerTool
     public UnityEvent<DragHoverTool> OnToolsHoverEvent { get { return m_OnToolsHover; } }
 
     protected override void OnToolHover(Collider2D[] hoverObjs) {
-        foreach (Collider2D col in hoverObjs) {
-            col.enabled = false;
-            m_hoverCol = col;
-            removeIndicators();
-            SetDragEnable(false);
-            SetTouchEnable(false);
-            m_drag.BackPosition();
-            m_OnToolsHover.Invoke(this);
-            break;
-        }
+        m_hoverCol = hoverObjs[0];
+        m_hoverCol.enabled = false;
+        dropTool();
+        m_OnToolsHover.Invoke(this);
     }
 }
