@@ -12,6 +12,8 @@ namespace Ads
 		public static bool AdReady;
 		AdType? _shown;
 
+		static AdsPlugin() { EngineHost.OnReset += () => AdReady = false; }
+
 		public event Action<AdType> OnAdShown, OnAdWillClose, OnAdClosed;
 
 		public bool ShowAd(AdType type)

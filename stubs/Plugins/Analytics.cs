@@ -6,6 +6,8 @@ public class ModuleManager
 	public static readonly ModuleManager Instance = new ModuleManager();
 	public string LastModule;
 
+	static ModuleManager() { EngineHost.OnReset += () => Instance.LastModule = null; }
+
 	public void EnterModule(string screenName, bool showCrossPromotion)
 	{
 		LastModule = screenName;

@@ -17,7 +17,6 @@ namespace Bones2D
 				if (_animator == null && (_animator = GetComponent<Animator>()) == null) _animator = gameObject.AddComponent<Animator>();
 				return _animator;
 			}
-			set { _animator = value; }
 		}
 
 		public void ChangeSpriteMesh(string spriteMeshName, Texture2D texture, Material mat = null, bool useMaterialBlock = true)

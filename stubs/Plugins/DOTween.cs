@@ -75,7 +75,7 @@ namespace DG.Tweening
 	{
 		readonly List<KeyValuePair<float, Tween>> _items = new List<KeyValuePair<float, Tween>>();
 
-		internal Sequence() { ease = Ease.Linear; DOTween.Add(this); }
+		internal Sequence() { DOTween.Add(this); }
 
 		public Sequence Append(Tween t)
 		{
@@ -178,21 +178,31 @@ namespace DG.Tweening
 		static float Wrap(float d) { d %= 360; return d > 180 ? d - 360 : d < -180 ? d + 360 : d; }
 		static Tweener To(UnityEngine.Object target, float d, Func<Action<float>> init) => new Tweener(target, d, init);
 
+		// One axis (x, or y when y is set) of the local position, or of the local scale when scale is set.
+		static Tweener Axis(Transform t, float end, float d, bool scale, bool y)
+			=> To(t, d, () =>
+			{
+				var v0 = scale ? t.localScale : t.localPosition;
+				float a = y ? v0.y : v0.x;
+				return k =>
+				{
+					var v = scale ? t.localScale : t.localPosition;
+					if (y) v.y = L(a, end, k); else v.x = L(a, end, k);
+					if (scale) t.localScale = v; else t.localPosition = v;
+				};
+			});
+
 		public static Tweener DOMove(this Transform t, Vector3 end, float d)
 			=> To(t, d, () => { var a = t.position; return k => t.position = L(a, end, k); });
 		public static Tweener DOLocalMove(this Transform t, Vector3 end, float d)
 			=> To(t, d, () => { var a = t.localPosition; return k => t.localPosition = L(a, end, k); });
-		public static Tweener DOLocalMoveX(this Transform t, float end, float d)
-			=> To(t, d, () => { var a = t.localPosition.x; return k => { var p = t.localPosition; p.x = L(a, end, k); t.localPosition = p; }; });
-		public static Tweener DOLocalMoveY(this Transform t, float end, float d)
-			=> To(t, d, () => { var a = t.localPosition.y; return k => { var p = t.localPosition; p.y = L(a, end, k); t.localPosition = p; }; });
+		public static Tweener DOLocalMoveX(this Transform t, float end, float d) => Axis(t, end, d, false, false);
+		public static Tweener DOLocalMoveY(this Transform t, float end, float d) => Axis(t, end, d, false, true);
 		public static Tweener DOScale(this Transform t, Vector3 end, float d)
 			=> To(t, d, () => { var a = t.localScale; return k => t.localScale = L(a, end, k); });
 		public static Tweener DOScale(this Transform t, float end, float d) => t.DOScale(new Vector3(end, end, end), d);
-		public static Tweener DOScaleX(this Transform t, float end, float d)
-			=> To(t, d, () => { var a = t.localScale.x; return k => { var s = t.localScale; s.x = L(a, end, k); t.localScale = s; }; });
-		public static Tweener DOScaleY(this Transform t, float end, float d)
-			=> To(t, d, () => { var a = t.localScale.y; return k => { var s = t.localScale; s.y = L(a, end, k); t.localScale = s; }; });
+		public static Tweener DOScaleX(this Transform t, float end, float d) => Axis(t, end, d, true, false);
+		public static Tweener DOScaleY(this Transform t, float end, float d) => Axis(t, end, d, true, true);
 
 		// Fast takes the shortest way on each axis; FastBeyond360 goes the whole way to the end angles.
 		public static Tweener DOLocalRotate(this Transform t, Vector3 end, float d, RotateMode mode = RotateMode.Fast)

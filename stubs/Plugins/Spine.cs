@@ -1,4 +1,4 @@
-// Stand-in for the Spine runtime (Spine, Spine.Unity): skeletons that remember their animations, slots and attachments.
+// Stand-in for the Spine runtime (Spine, Spine.Unity): skeletons that remember the animation on each track and each slot's alpha.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -7,16 +7,14 @@ namespace Spine
 {
 	public class TrackEntry
 	{
-		public readonly int TrackIndex;
 		public readonly string AnimationName;
-		public readonly bool Loop;
-		public TrackEntry(int trackIndex, string animationName, bool loop) { TrackIndex = trackIndex; AnimationName = animationName; Loop = loop; }
+		internal TrackEntry(string animationName) { AnimationName = animationName; }
 	}
 
 	public class AnimationState
 	{
 		readonly Dictionary<int, TrackEntry> _tracks = new Dictionary<int, TrackEntry>();
-		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) => _tracks[trackIndex] = new TrackEntry(trackIndex, animationName, loop);
+		public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop) => _tracks[trackIndex] = new TrackEntry(animationName);
 		// The animation now set on the track, or null.
 		public TrackEntry GetCurrent(int trackIndex) => _tracks.TryGetValue(trackIndex, out var e) ? e : null;
 		public void ClearTracks() => _tracks.Clear();
@@ -24,10 +22,7 @@ namespace Spine
 
 	public class Slot
 	{
-		public readonly string Name;
-		public float r = 1, g = 1, b = 1, a = 1;
-		public string AttachmentName;
-		public Slot(string name) { Name = name; }
+		public float a = 1;
 	}
 
 	public class Skeleton
@@ -36,10 +31,11 @@ namespace Spine
 		// Slots are made on first use; the stand-in has no skeleton data.
 		public Slot FindSlot(string slotName)
 		{
-			if (!_slots.TryGetValue(slotName, out var s)) _slots[slotName] = s = new Slot(slotName);
+			if (!_slots.TryGetValue(slotName, out var s)) _slots[slotName] = s = new Slot();
 			return s;
 		}
-		public void SetAttachment(string slotName, string attachmentName) => FindSlot(slotName).AttachmentName = attachmentName;
+		// Nothing reads attachments back, so none are kept.
+		public void SetAttachment(string slotName, string attachmentName) { }
 	}
 }
 

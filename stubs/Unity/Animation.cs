@@ -5,7 +5,6 @@ namespace UnityEngine
     {
         // The state last told by Play or CrossFade (stand-in extra; tests read it).
         public string currentState { get; private set; }
-        public float speed { get; set; } = 1;
         public void Play(string stateName, int layer = -1, float normalizedTime = 0) => currentState = stateName;
         public void CrossFade(string stateName, float transitionDuration, int layer = -1, float normalizedTime = 0) => currentState = stateName;
     }
@@ -16,17 +15,8 @@ namespace UnityEngine
         bool playing;
         public bool isPlaying => playing;
         void OnEnable() => playing = true;
-        public void Play() => Play(true);
-        public void Play(bool withChildren)
-        {
-            playing = true;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.playing = true;
-        }
-        public void Stop() => Stop(true);
-        public void Stop(bool withChildren)
-        {
-            playing = false;
-            if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false;
-        }
+        // Both reach the systems below it too.
+        public void Play() { playing = true; foreach (var p in GetComponentsInChildren<ParticleSystem>()) p.playing = true; }
+        public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) p.playing = false; }
     }
 }

@@ -41,7 +41,6 @@ namespace UnityEngine
         void OnDisable() => Stop();
 
         public void Play() { if (clip != null) playEnd = loop ? double.PositiveInfinity : Now + clip.length; }
-        public void PlayOneShot(AudioClip c) => PlayOneShot(c, 1);
         public void PlayOneShot(AudioClip c, float volumeScale) { if (c != null) oneShotEnd = Math.Max(oneShotEnd, Now + c.length); }
         public void Stop() => playEnd = oneShotEnd = double.NegativeInfinity;
     }

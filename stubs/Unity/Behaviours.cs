@@ -23,7 +23,6 @@ namespace UnityEngine
             c.Step();
             return c;
         }
-        public void StopCoroutine(IEnumerator routine) { foreach (var c in EngineHost.coroutines.ToArray()) if (c.owner == this && c.root == routine) c.Stop(); }
         public void StopCoroutine(Coroutine routine) { if (routine != null && routine.owner == this) routine.Stop(); }
         public void StopAllCoroutines() { foreach (var c in EngineHost.coroutines.ToArray()) if (c.owner == this) c.Stop(); }
 
@@ -65,14 +64,13 @@ namespace UnityEngine
     public sealed class Coroutine : YieldInstruction
     {
         internal readonly MonoBehaviour owner;
-        internal readonly IEnumerator root;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal bool done, endOfFrame;
         internal int readyFrame;
         internal double readyTime;
         internal object waitFor;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
         internal void Stop() { done = true; EngineHost.coroutines.Remove(this); }
 

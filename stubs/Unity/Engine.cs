@@ -20,7 +20,8 @@ namespace UnityEngine
         internal static readonly List<InvokeEntry> invokes = new List<InvokeEntry>();
         internal static readonly List<Object> pendingDestroy = new List<Object>();
         internal static Scene activeScene = new Scene("");
-        internal static (AsyncOperation op, string name)? pendingLoad;
+        internal static readonly List<AsyncOperation> loadOps = new List<AsyncOperation>();
+        internal static string pendingScene;
         internal static bool inEndOfFrame;
 
         internal class InvokeEntry { public MonoBehaviour owner; public string method; public double due; }
@@ -29,7 +30,7 @@ namespace UnityEngine
         {
             foreach (var r in roots.ToArray()) DestroyNow(r);
             roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear();
-            pendingLoad = null; activeScene = new Scene("");
+            loadOps.Clear(); pendingScene = null; activeScene = new Scene("");
             Time.Reset();
             AudioListener.volume = 1;
             Resources.ClearCache();
@@ -65,14 +66,15 @@ namespace UnityEngine
             var doomed = pendingDestroy.ToArray();
             pendingDestroy.Clear();
             foreach (var o in doomed) DestroyNow(o);
-            if (pendingLoad.HasValue)
+            if (pendingScene != null)
             {
-                var (op, name) = pendingLoad.Value;
-                pendingLoad = null;
+                var name = pendingScene;
+                var ops = loadOps.ToArray();
+                pendingScene = null; loadOps.Clear();
                 foreach (var r in roots.ToArray()) if (!r.dontDestroy) DestroyNow(r);
                 activeScene = new Scene(name);
                 if (SceneBuilders.TryGetValue(name, out var build)) build();
-                op.Complete();
+                foreach (var op in ops) op.Complete();
             }
         }
 
@@ -117,6 +119,14 @@ namespace UnityEngine
             if (!c.destroyed && c.EnabledFlag && !c.enabledState && c.go.Live) { c.enabledState = true; Messages.Call(c, "OnEnable"); }
         }
 
+        // After g's activeSelf or parent changed: wakes or disables its tree if it came alive or stopped being so.
+        internal static void LiveChanged(GameObject g, bool was)
+        {
+            bool now = g.Live;
+            if (!was && now) Activate(g);
+            else if (was && !now) Deactivate(g);
+        }
+
         internal static void Activate(GameObject g)
         {
             if (!g.Live) return;
@@ -126,12 +136,21 @@ namespace UnityEngine
 
         internal static void Deactivate(GameObject g)
         {
-            foreach (var c in g.comps.ToArray())
-            {
-                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
-                if (c.enabledState) { c.enabledState = false; Messages.Call(c, "OnDisable"); }
-            }
+            foreach (var c in g.comps.ToArray()) Disable(c);
             foreach (var t in g.transform.children.ToArray()) if (t.gameObject.activeSelf) Deactivate(t.gameObject);
+        }
+
+        static void Disable(Component c)
+        {
+            if (c is MonoBehaviour mb) mb.StopAllCoroutines();
+            if (c.enabledState) { c.enabledState = false; Messages.Call(c, "OnDisable"); }
+        }
+
+        static void Kill(Component c)
+        {
+            Disable(c);
+            if (c.awoken && !c.destroyed) Messages.Call(c, "OnDestroy");
+            c.destroyed = true;
         }
 
         internal static void DestroyNow(Object o)
@@ -147,10 +166,7 @@ namespace UnityEngine
             else if (o is Component c)
             {
                 if (c is Transform) { Debug.LogError("Can't destroy Transform component of '" + c.name + "'."); return; }
-                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
-                if (c.enabledState) { c.enabledState = false; Messages.Call(c, "OnDisable"); }
-                if (c.awoken) Messages.Call(c, "OnDestroy");
-                c.destroyed = true;
+                Kill(c);
                 c.go.comps.Remove(c);
             }
             else o.destroyed = true;
@@ -159,12 +175,7 @@ namespace UnityEngine
         static void DestroyTree(GameObject g)
         {
             foreach (var t in g.transform.children.ToArray()) DestroyTree(t.gameObject);
-            foreach (var c in g.comps.ToArray())
-            {
-                if (c is MonoBehaviour mb) mb.StopAllCoroutines();
-                if (c.awoken && !c.destroyed) Messages.Call(c, "OnDestroy");
-                c.destroyed = true;
-            }
+            foreach (var c in g.comps.ToArray()) Kill(c);
             invokes.RemoveAll(i => i.owner.go == g);
             g.destroyed = true;
         }
@@ -198,11 +209,12 @@ namespace UnityEngine.SceneManagement
     public static class SceneManager
     {
         public static Scene GetActiveScene() => EngineHost.activeScene;
-        // Completes at the end of the next frame (see EngineHost.Frame).
+        // Completes at the end of the next frame (see EngineHost.Frame); a later call before then replaces the scene, and both operations complete.
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
-            EngineHost.pendingLoad = (op, sceneName);
+            EngineHost.loadOps.Add(op);
+            EngineHost.pendingScene = sceneName;
             return op;
         }
     }

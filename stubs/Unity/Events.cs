@@ -11,7 +11,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         internal readonly List<Delegate> calls = new List<Delegate>();
-        public void RemoveAllListeners() => calls.Clear();
         internal void Add(Delegate d) { if (d != null) calls.Add(d); }
         internal void Remove(Delegate d) { int i = calls.LastIndexOf(d); if (i >= 0) calls.RemoveAt(i); }
     }
@@ -45,10 +44,7 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-        public int pointerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 pressPosition { get; set; }
-        public Vector2 delta { get; set; }
     }
 
     public interface IEventSystemHandler { }

@@ -11,7 +11,6 @@ namespace UnityEngine
         internal bool activeSelfField = true, registered, isAsset, dontDestroy;
         Transform m_transform;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { EngineHost.AddRoot(this); }
         internal GameObject(string name, bool _)
         {
@@ -22,9 +21,6 @@ namespace UnityEngine
 
         public Transform transform => m_transform;
         public GameObject gameObject => this;
-        public string tag { get; set; } = "Untagged";
-        public int layer { get; set; }
-        public bool CompareTag(string t) => tag == t;
         public bool activeSelf { get => activeSelfField; internal set => activeSelfField = value; }
         public bool activeInHierarchy => activeSelfField && (m_transform.parentT == null || m_transform.parentT.gameObject.activeInHierarchy);
         [Obsolete] public bool active { get => activeInHierarchy; set => SetActive(value); }
@@ -36,9 +32,7 @@ namespace UnityEngine
             if (activeSelfField == value) return;
             bool was = Live;
             activeSelfField = value;
-            bool now = Live;
-            if (!was && now) EngineHost.Activate(this);
-            else if (was && !now) EngineHost.Deactivate(this);
+            EngineHost.LiveChanged(this, was);
         }
 
         internal void UpgradeToRect()
@@ -58,9 +52,6 @@ namespace UnityEngine
         {
             if (t == typeof(Transform)) return m_transform;
             if (t == typeof(RectTransform)) { UpgradeToRect(); return m_transform; }
-            foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (var r in rc.types)
-                    if (!r.IsAbstract && GetComponent(r) == null) AddComponent(r);
             var c = (Component)Activator.CreateInstance(t, true);
             c.go = this;
             comps.Add(c);
@@ -116,8 +107,6 @@ namespace UnityEngine
         public GameObject gameObject => go;
         public Transform transform => go?.transform;
         public override string name { get => go?.name; set { if (go != null) go.name = value; } }
-        public string tag { get => go.tag; set => go.tag = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);

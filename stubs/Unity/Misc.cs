@@ -24,26 +24,17 @@ namespace UnityEngine
         public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static string identifier => "com.game.dug1002";
         public static void OpenURL(string url) => Debug.Log("Application.OpenURL: " + url);
-        public static void Quit() => Debug.Log("Application.Quit");
     }
 
     // Device bridge: calls do nothing and return the type's default.
     public class AndroidJavaObject
     {
         public AndroidJavaObject(string className, params object[] args) { }
-        public void Call(string methodName, params object[] args) { }
         public T GetStatic<T>(string fieldName) => default;
     }
-    public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     [AttributeUsage(AttributeTargets.Field)] public sealed class SpaceAttribute : Attribute { }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        internal readonly Type[] types;
-        public RequireComponent(params Type[] requiredComponents) { types = requiredComponents; }
-    }
 }

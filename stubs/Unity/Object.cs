@@ -36,19 +36,18 @@ namespace UnityEngine
 
         internal virtual Object CloneAsset() => (Object)MemberwiseClone();
 
-        // The copy keeps the original's world position and rotation, as a root of the active scene.
+        // The copy keeps the original's world position and angle, as a root of the active scene.
         static Object Clone(Object original)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             var srcGo = original as GameObject ?? (original as Component)?.gameObject;
             if (srcGo == null) { var o = original.CloneAsset(); o.id = ++nextId; o.destroyed = false; o.name = original.name + "(Clone)"; return o; }
             var map = new Dictionary<Object, Object>();
-            bool fromAsset = srcGo.transform.root.gameObject.isAsset;
             var copy = CopyTree(srcGo, map);
-            foreach (var kv in map) if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)kv.Value, map, fromAsset);
+            foreach (var kv in map) if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map, 0);
             copy.name = srcGo.name + "(Clone)";
             copy.transform.position = srcGo.transform.position;
-            copy.transform.rotation = srcGo.transform.rotation;
+            copy.transform.le.z = srcGo.transform.WorldAngle;
             EngineHost.AddRoot(copy);
             EngineHost.Activate(copy);
             return map[original];
@@ -56,7 +55,7 @@ namespace UnityEngine
 
         static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
         {
-            var g = new GameObject(src.name, false) { activeSelf = src.activeSelf, tag = src.tag, layer = src.layer };
+            var g = new GameObject(src.name, false) { activeSelf = src.activeSelf };
             if (src.transform is RectTransform) g.UpgradeToRect();
             src.transform.CopyTo(g.transform);
             map[src] = g; map[src.transform] = g.transform;
@@ -71,31 +70,26 @@ namespace UnityEngine
             return g;
         }
 
-        static readonly HashSet<Type> baseTypes = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour), typeof(Transform) };
-        static readonly Dictionary<(Type, bool), FieldInfo[]> fieldCache = new Dictionary<(Type, bool), FieldInfo[]>();
+        static readonly HashSet<Type> baseTypes = new HashSet<Type> { typeof(Object), typeof(Component), typeof(Transform) };
+        static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-        // Unity copies serialized fields; engine types (this assembly) copy all their state; copies of asset templates copy private fields too.
-        internal static FieldInfo[] CopiedFields(Type type, bool all)
+        // Unity copies serialized fields (public or [SerializeField]); engine types (this assembly) copy all their state, a Behaviour's enabled flag too.
+        static FieldInfo[] CopiedFields(Type type)
         {
-            if (fieldCache.TryGetValue((type, all), out var fs)) return fs;
+            if (fieldCache.TryGetValue(type, out var fs)) return fs;
             var list = new List<FieldInfo>();
             for (var t = type; t != null && !baseTypes.Contains(t); t = t.BaseType)
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || typeof(Delegate).IsAssignableFrom(f.FieldType)) continue;
-                    bool engine = t.Assembly == typeof(Object).Assembly;
-                    if (engine || all || f.IsPublic || f.IsDefined(typeof(SerializeField), true)) list.Add(f);
+                    if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !Serializable(f.FieldType)) continue;
+                    if (t.Assembly == typeof(Object).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField), true)) list.Add(f);
                 }
-            return fieldCache[(type, all)] = list.ToArray();
+            return fieldCache[type] = list.ToArray();
         }
 
-        static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map, bool fromAsset)
+        static void CopyFields(object src, object dst, Dictionary<Object, Object> map, int depth)
         {
-            foreach (var f in CopiedFields(src.GetType(), fromAsset))
-            {
-                var v = f.GetValue(src);
-                if (Serializable(f.FieldType)) f.SetValue(dst, Remap(v, map, 0, fromAsset));
-            }
+            foreach (var f in CopiedFields(src.GetType())) f.SetValue(dst, Remap(f.GetValue(src), map, depth));
         }
 
         static bool Serializable(Type t)
@@ -107,7 +101,7 @@ namespace UnityEngine
             return t.Assembly == typeof(Object).Assembly || t.IsDefined(typeof(SerializableAttribute), false) || t.IsValueType && t.Namespace == "System";
         }
 
-        static object Remap(object v, Dictionary<Object, Object> map, int depth, bool all)
+        static object Remap(object v, Dictionary<Object, Object> map, int depth)
         {
             switch (v)
             {
@@ -117,21 +111,17 @@ namespace UnityEngine
                 case string _: return v;
                 case Array a:
                     var na = Array.CreateInstance(a.GetType().GetElementType(), a.Length);
-                    for (int i = 0; i < a.Length; i++) na.SetValue(Remap(a.GetValue(i), map, depth, all), i);
+                    for (int i = 0; i < a.Length; i++) na.SetValue(Remap(a.GetValue(i), map, depth), i);
                     return na;
                 case IList l when v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>):
                     var nl = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (var x in l) nl.Add(Remap(x, map, depth, all));
+                    foreach (var x in l) nl.Add(Remap(x, map, depth));
                     return nl;
             }
             var t = v.GetType();
             if (t.IsPrimitive || t.IsEnum || t.Assembly == typeof(Object).Assembly || t.Namespace == "System" || depth >= 10) return v;
             var c = t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes) != null ? Activator.CreateInstance(t, true) : RuntimeHelpers.GetUninitializedObject(t);
-            foreach (var f in CopiedFields(t, all))
-            {
-                var fv = f.GetValue(v);
-                if (Serializable(f.FieldType)) f.SetValue(c, Remap(fv, map, depth + 1, all));
-            }
+            CopyFields(v, c, map, depth + 1);
             return c;
         }
     }

@@ -1,4 +1,4 @@
-// Stand-in for Unity (UnityEngine): PlayerPrefs kept in PlayerPrefs.json under Application.persistentDataPath (written on every change).
+// Stand-in for Unity (UnityEngine): PlayerPrefs kept in memory and written to PlayerPrefs.json under Application.persistentDataPath by Save.
 using System.Collections.Generic;
 using System.IO;
 using System.Text.Json;
@@ -30,8 +30,8 @@ namespace UnityEngine
         }
 
         static void Clear(string key) { S.ints.Remove(key); S.strings.Remove(key); }
-        public static void SetInt(string key, int value) { Clear(key); S.ints[key] = value; Save(); }
-        public static void SetString(string key, string value) { Clear(key); S.strings[key] = value ?? ""; Save(); }
+        public static void SetInt(string key, int value) { Clear(key); S.ints[key] = value; }
+        public static void SetString(string key, string value) { Clear(key); S.strings[key] = value ?? ""; }
         public static int GetInt(string key, int defaultValue = 0) => S.ints.TryGetValue(key, out var v) ? v : defaultValue;
         public static string GetString(string key, string defaultValue = "") => S.strings.TryGetValue(key, out var v) ? v : defaultValue;
     }

@@ -1,6 +1,5 @@
 // Stand-in for Unity (UnityEngine): textures, sprites, materials, renderers, Camera, Screen and GL (nothing is drawn).
 using System;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -25,7 +24,6 @@ namespace UnityEngine
         internal override Object CloneAsset() { var t = (Texture2D)base.CloneAsset(); t.pixels = (Color[])pixels?.Clone(); return t; }
 
         public Color GetPixel(int x, int y) => Pix[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)];
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pix[y * width + x] = c; }
         public Color[] GetPixels() => (Color[])Pix.Clone();
         public void SetPixels(Color[] colors) => Array.Copy(colors, Pix, Math.Min(colors.Length, Pix.Length));
         public void Apply() { }
@@ -42,26 +40,21 @@ namespace UnityEngine
 
     public sealed class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100) => new Sprite { name = texture?.name ?? "" };
     }
 
     public class Material : Object { }
 
     public class TextAsset : Object
     {
-        public byte[] bytes { get; }
         public string text { get; }
-        public TextAsset(string text) { this.text = text; bytes = Encoding.UTF8.GetBytes(text); }
-        internal TextAsset(byte[] data) { bytes = data; text = Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); }
+        internal TextAsset(string text) { this.text = text; }
         public override string ToString() => text;
     }
 
     public class Renderer : Component
     {
         public bool enabled { get; set; } = true;
-        public int sortingOrder { get; set; }
     }
 
     public class MeshRenderer : Renderer { }
@@ -75,7 +68,7 @@ namespace UnityEngine
     // Fixed orthographic mapping: screen = (world - camera.xy) * (Screen.height / (2 * size)) + screen centre.
     public class Camera : Behaviour
     {
-        public float orthographicSize { get; set; } = 3.84f;
+        const float Size = 3.84f; // orthographic size: half the view's height in world units
 
         // The first active camera, else a "Main Camera" made on demand at (0, 0, -10).
         public static Camera main
@@ -85,13 +78,13 @@ namespace UnityEngine
                 foreach (var g in EngineHost.AllObjects(false))
                     foreach (var c in g.comps)
                         if (c is Camera cam && cam.enabled && !cam.destroyed) return cam;
-                var go = new GameObject("Main Camera") { tag = "MainCamera" };
+                var go = new GameObject("Main Camera");
                 go.transform.position = new Vector3(0, 0, -10);
                 return go.AddComponent<Camera>();
             }
         }
 
-        float Scale => Screen.height / (2 * orthographicSize);
+        float Scale => Screen.height / (2 * Size);
         public Vector3 WorldToScreenPoint(Vector3 p)
         {
             var c = transform.position;

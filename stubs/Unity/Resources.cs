@@ -1,11 +1,10 @@
 // Stand-in for Unity (UnityEngine): Resources, reading EngineHost.ResourcesPath, and the prefab loader.
-// Prefab format (.prefab, JSON): {"name", "active", "position"/"scale"/"rotation" (local, arrays), "components": [..], "children": [..]}.
+// Prefab format (.prefab, JSON): {"name", "active", "position"/"scale" (local, [x, y, z]), "components": [..], "children": [..]}.
 // A component is {"type": "SimpleClassName", "<field or property>": value, ...}; private/inherited fields are set too.
-// Values: numbers, bools, strings, enum names; arrays for Vector2/3, Color, Rect and for arrays / List<T>; JSON objects
-// for [Serializable] classes; {"ref": "path/under/root"} ("" = root) for that GameObject, its Transform or its component
-// of the member's type; {"res": "resource/path"} for another resource of the member's type.
+// Values: ints, strings, arrays for Vector2 and Color and for arrays; {"ref": "path/under/root"} ("" = root) for that
+// GameObject or its component of the member's type; {"res": "resource/path"} for a resource of the member's type.
+// An unknown type or member or a bad reference throws.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -17,38 +16,33 @@ namespace UnityEngine
     public static class Resources
     {
         static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-        static readonly string[] imageExt = { ".png", ".jpg" }, textExt = { ".txt", ".json", ".bytes", ".xml", ".csv" }, audioExt = { ".wav", ".ogg", ".mp3" };
 
         public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path, Type type)
-        {
-            var full = Path.Combine(EngineHost.ResourcesPath, path);
-            var dir = Path.GetDirectoryName(full);
-            if (!Directory.Exists(dir)) return null;
-            var stem = Path.GetFileName(full);
-            foreach (var f in Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == stem).OrderBy(f => f, StringComparer.Ordinal))
-            {
-                var a = LoadFile(f, type);
-                if (a != null) return a;
-            }
-            return null;
-        }
+        public static Object Load(string path, Type type) =>
+            Files(Path.Combine(EngineHost.ResourcesPath, path), false).Select(f => LoadFile(f, type)).FirstOrDefault(a => a != null);
 
         // Every asset in the folder (and below it); pngs come as Sprites.
         public static Object[] LoadAll(string path)
         {
             var full = Path.Combine(EngineHost.ResourcesPath, path);
-            IEnumerable<string> files;
-            if (Directory.Exists(full)) files = Directory.GetFiles(full, "*", SearchOption.AllDirectories);
-            else if (Directory.Exists(Path.GetDirectoryName(full))) files = Directory.GetFiles(Path.GetDirectoryName(full)).Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full));
-            else return new Object[0];
-            return files.OrderBy(f => f, StringComparer.Ordinal).Select(f => LoadFile(f, imageExt.Contains(Path.GetExtension(f)) ? typeof(Sprite) : typeof(Object)))
+            return Files(full, Directory.Exists(full)).Select(f => LoadFile(f, Path.GetExtension(f) == ".png" ? typeof(Sprite) : typeof(Object)))
                 .Where(a => a != null).ToArray();
         }
 
+        // In name order: every file in and below the folder, else the files named as the path's last part (any extension).
+        static IEnumerable<string> Files(string full, bool folder)
+        {
+            var dir = folder ? full : Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return new string[0];
+            var files = folder ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories)
+                : Directory.GetFiles(dir).Where(f => Path.GetFileNameWithoutExtension(f) == Path.GetFileName(full));
+            return files.OrderBy(f => f, StringComparer.Ordinal);
+        }
+
         public static void UnloadAsset(Object asset) { foreach (var k in cache.Where(kv => ReferenceEquals(kv.Value, asset)).Select(kv => kv.Key).ToList()) cache.Remove(k); }
-        public static AsyncOperation UnloadUnusedAssets() { cache.Clear(); var op = new AsyncOperation(); op.Complete(); return op; }
+        // Assets in use stay loaded, so loads after it give the same objects.
+        public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Complete(); return op; }
         internal static void ClearCache() => cache.Clear();
 
         static Object Cached(string key, Func<Object> make)
@@ -61,156 +55,106 @@ namespace UnityEngine
 
         static Object LoadFile(string file, Type type)
         {
-            var ext = Path.GetExtension(file).ToLowerInvariant();
             var name = Path.GetFileNameWithoutExtension(file);
-            if (ext == ".prefab")
+            switch (Path.GetExtension(file))
             {
-                if (!(type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))) return null;
-                var go = (GameObject)Cached(file, () => PrefabLoader.Load(file));
-                return go == null || type.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(type);
+                case ".prefab":
+                    if (!(type.IsAssignableFrom(typeof(GameObject)) || typeof(Component).IsAssignableFrom(type))) return null;
+                    var go = (GameObject)Cached(file, () => PrefabLoader.Load(file));
+                    return type.IsAssignableFrom(typeof(GameObject)) ? go : go.GetComponent(type);
+                case ".png":
+                    if (type == typeof(Sprite))
+                        return Cached(file + "#sprite", () => { var t = (Texture2D)LoadFile(file, typeof(Texture2D)); return Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f)); });
+                    if (!type.IsAssignableFrom(typeof(Texture2D))) return null;
+                    return Cached(file, () => { var t = new Texture2D(2, 2) { name = name }; t.LoadImage(File.ReadAllBytes(file)); return t; });
+                case ".txt":
+                    return type.IsAssignableFrom(typeof(TextAsset)) ? Cached(file, () => new TextAsset(File.ReadAllText(file)) { name = name }) : null;
+                case ".wav":
+                    return type.IsAssignableFrom(typeof(AudioClip)) ? Cached(file, () => new AudioClip { name = name, length = AudioClip.LengthOf(file) }) : null;
             }
-            if (imageExt.Contains(ext))
-            {
-                if (type == typeof(Sprite))
-                    return Cached(file + "#sprite", () => { var t = (Texture2D)LoadFile(file, typeof(Texture2D)); return Sprite.Create(t, new Rect(0, 0, t.width, t.height), new Vector2(0.5f, 0.5f)); });
-                if (!type.IsAssignableFrom(typeof(Texture2D))) return null;
-                return Cached(file, () => { var t = new Texture2D(2, 2) { name = name }; t.LoadImage(File.ReadAllBytes(file)); t.fill = Color.white; return t; });
-            }
-            if (textExt.Contains(ext))
-                return type.IsAssignableFrom(typeof(TextAsset)) ? Cached(file, () => new TextAsset(File.ReadAllBytes(file)) { name = name }) : null;
-            if (audioExt.Contains(ext))
-                return type.IsAssignableFrom(typeof(AudioClip)) ? Cached(file, () => new AudioClip { name = name, length = AudioClip.LengthOf(file) }) : null;
             return null;
         }
     }
 
     static class PrefabLoader
     {
+        const BindingFlags Declared = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
         internal static GameObject Load(string file)
         {
-            using var doc = JsonDocument.Parse(File.ReadAllText(file), new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip });
-            var pending = new List<(object target, JsonElement json)>();
+            using var doc = JsonDocument.Parse(File.ReadAllText(file));
+            var pending = new List<(Component target, JsonElement json)>();
             var root = Build(doc.RootElement, null, pending);
             root.isAsset = true;
-            foreach (var (target, json) in pending) SetMembers(target, json, root, file);
+            foreach (var (target, json) in pending) SetMembers(target, json, root, Path.GetFileName(file));
             return root;
         }
 
-        static GameObject Build(JsonElement e, Transform parent, List<(object, JsonElement)> pending)
+        static GameObject Build(JsonElement e, Transform parent, List<(Component, JsonElement)> pending)
         {
-            var g = new GameObject(e.TryGetProperty("name", out var n) ? n.GetString() : "GameObject", false);
+            var g = new GameObject(e.GetProperty("name").GetString(), false);
             if (e.TryGetProperty("active", out var a)) g.activeSelf = a.GetBoolean();
-            var listed = new HashSet<Component>();
             if (e.TryGetProperty("components", out var cs))
-                foreach (var c in cs.EnumerateArray())
-                {
-                    var tn = c.GetProperty("type").GetString();
-                    var t = FindType(tn);
-                    if (t == null) { Debug.LogWarning($"Prefab {g.name}: unknown component type {tn}"); continue; }
-                    if (t == typeof(RectTransform)) g.UpgradeToRect();
-                    var comp = g.comps.FirstOrDefault(x => x.GetType() == t && !listed.Contains(x)) ?? g.AddComponent(t);
-                    listed.Add(comp);
-                    pending.Add((comp, c));
-                }
+                foreach (var c in cs.EnumerateArray()) pending.Add((g.AddComponent(FindType(c.GetProperty("type").GetString())), c));
             var tr = g.transform;
-            if (e.TryGetProperty("position", out var p)) tr.lp = (Vector3)Convert(p, typeof(Vector3), null);
-            if (e.TryGetProperty("scale", out var s)) tr.ls = (Vector3)Convert(s, typeof(Vector3), null);
-            if (e.TryGetProperty("rotation", out var r)) tr.le = (Vector3)Convert(r, typeof(Vector3), null);
+            if (e.TryGetProperty("position", out var p)) tr.lp = new Vector3(p[0].GetSingle(), p[1].GetSingle(), p[2].GetSingle());
+            if (e.TryGetProperty("scale", out var s)) tr.ls = new Vector3(s[0].GetSingle(), s[1].GetSingle(), s[2].GetSingle());
             if (parent != null) tr.SetParent(parent, false);
             if (e.TryGetProperty("children", out var ch))
                 foreach (var c in ch.EnumerateArray()) Build(c, tr, pending);
             return g;
         }
 
-        // Component types by simple name, from the loaded assemblies and those they reference (game types before engine ones).
-        internal static Type FindType(string name)
+        // Component types by simple name, from the loaded assemblies that use the engine (read again only for a name not found).
+        static Type FindType(string name)
         {
-            if (types.TryGetValue(name, out var t)) return t;
-            var seen = new Dictionary<string, Assembly>();
-            var queue = new Queue<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
-            while (queue.Count > 0)
-            {
-                var a = queue.Dequeue();
-                if (a.IsDynamic || !seen.TryAdd(a.GetName().Name, a)) continue;
-                foreach (var r in a.GetReferencedAssemblies())
-                    if (!seen.ContainsKey(r.Name) && !r.Name.StartsWith("System") && !r.Name.StartsWith("Microsoft") && !r.Name.StartsWith("xunit") && r.Name != "netstandard" && r.Name != "mscorlib")
-                        try { queue.Enqueue(Assembly.Load(r)); } catch (Exception) { }
-            }
-            foreach (var a in seen.Values.OrderBy(a => a == typeof(Object).Assembly))
-            {
-                Type[] all;
-                try { all = a.GetTypes(); } catch (ReflectionTypeLoadException ex) { all = ex.Types.Where(x => x != null).ToArray(); }
-                foreach (var x in all)
-                    if (typeof(Component).IsAssignableFrom(x) && !x.IsAbstract) types.TryAdd(x.Name, x);
-            }
-            return types.TryGetValue(name, out t) ? t : null;
+            if (!types.ContainsKey(name))
+                foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                    if (a == typeof(Object).Assembly || a.GetReferencedAssemblies().Any(r => r.Name == "UnityEngine"))
+                        foreach (var t in a.GetTypes()) if (typeof(Component).IsAssignableFrom(t)) types.TryAdd(t.Name, t);
+            return types.TryGetValue(name, out var found) ? found : throw new Exception("Prefab component type not found: " + name);
         }
 
-        static void SetMembers(object target, JsonElement json, GameObject root, string file)
+        static void SetMembers(Component target, JsonElement json, GameObject root, string file)
         {
             foreach (var p in json.EnumerateObject())
             {
                 if (p.Name == "type") continue;
                 MemberInfo m = null;
                 for (var t = target.GetType(); t != null && m == null; t = t.BaseType)
-                    m = (MemberInfo)t.GetField(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        ?? t.GetProperty(p.Name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-                try
-                {
-                    if (m is FieldInfo f) f.SetValue(target, Convert(p.Value, f.FieldType, root));
-                    else if (m is PropertyInfo pi && pi.CanWrite) pi.SetValue(target, Convert(p.Value, pi.PropertyType, root));
-                    else Debug.LogWarning($"{Path.GetFileName(file)}: {target.GetType().Name} has no member {p.Name}");
-                }
-                catch (Exception ex) { Debug.LogWarning($"{Path.GetFileName(file)}: {target.GetType().Name}.{p.Name}: {ex.Message}"); }
+                    m = (MemberInfo)t.GetField(p.Name, Declared) ?? t.GetProperty(p.Name, Declared);
+                if (m is FieldInfo f) f.SetValue(target, Convert(p.Value, f.FieldType, root));
+                else if (m is PropertyInfo pi && pi.CanWrite) pi.SetValue(target, Convert(p.Value, pi.PropertyType, root));
+                else throw new Exception($"{file}: {target.GetType().Name} has no member {p.Name}");
             }
         }
 
-        static float[] Floats(JsonElement e) => e.EnumerateArray().Select(x => x.GetSingle()).ToArray();
-
         static object Convert(JsonElement v, Type t, GameObject root)
         {
-            if (v.ValueKind == JsonValueKind.Null) return null;
             if (v.ValueKind == JsonValueKind.Object && v.TryGetProperty("ref", out var r))
             {
                 var path = r.GetString();
-                var tr = path == "" ? root.transform : root.transform.Find(path);
-                if (tr == null) throw new Exception("no object at " + path);
-                if (t.IsAssignableFrom(typeof(GameObject))) return tr.gameObject;
-                return tr.gameObject.GetComponent(t) ?? throw new Exception($"no {t.Name} at {path}");
-            }
-            if (v.ValueKind == JsonValueKind.Object && v.TryGetProperty("res", out var res))
-                return Resources.Load(res.GetString(), t) ?? throw new Exception("no resource " + res.GetString());
-            if (t == typeof(string)) return v.ValueKind == JsonValueKind.String ? v.GetString() : v.GetRawText();
-            if (t.IsEnum) return v.ValueKind == JsonValueKind.String ? Enum.Parse(t, v.GetString()) : Enum.ToObject(t, v.GetInt32());
-            if (t == typeof(bool)) return v.GetBoolean();
-            if (t.IsPrimitive) return System.Convert.ChangeType(v.GetDouble(), t);
-            if (t == typeof(Vector2)) { var f = Floats(v); return new Vector2(f[0], f[1]); }
-            if (t == typeof(Vector3)) { var f = Floats(v); return new Vector3(f[0], f[1], f.Length > 2 ? f[2] : 0); }
-            if (t == typeof(Quaternion)) { var f = Floats(v); return Quaternion.Euler(f[0], f[1], f[2]); }
-            if (t == typeof(Color)) { var f = Floats(v); return new Color(f[0], f[1], f[2], f.Length > 3 ? f[3] : 1); }
-            if (t == typeof(Rect)) { var f = Floats(v); return new Rect(f[0], f[1], f[2], f[3]); }
-            if (t.IsArray)
-            {
-                var items = v.EnumerateArray().ToArray();
-                var arr = Array.CreateInstance(t.GetElementType(), items.Length);
-                for (int i = 0; i < items.Length; i++) arr.SetValue(Convert(items[i], t.GetElementType(), root), i);
-                return arr;
-            }
-            if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
-            {
-                var list = (IList)Activator.CreateInstance(t);
-                foreach (var x in v.EnumerateArray()) list.Add(Convert(x, t.GetGenericArguments()[0], root));
-                return list;
+                var tr = root.transform.Find(path) ?? throw new Exception($"{root.name}: no object at {path}");
+                if (t == typeof(GameObject)) return tr.gameObject;
+                return tr.gameObject.GetComponent(t) ?? throw new Exception($"{root.name}: no {t.Name} at {path}");
             }
             if (v.ValueKind == JsonValueKind.Object)
             {
-                var o = Activator.CreateInstance(t, true);
-                SetMembers(o, v, root, root.name);
-                return o;
+                var path = v.GetProperty("res").GetString();
+                return Resources.Load(path, t) ?? throw new Exception($"{root.name}: no resource {path}");
             }
-            throw new Exception($"can't convert {v.ValueKind} to {t.Name}");
+            if (t == typeof(string)) return v.GetString();
+            if (t == typeof(int)) return v.GetInt32();
+            if (t == typeof(Vector2)) return new Vector2(v[0].GetSingle(), v[1].GetSingle());
+            if (t == typeof(Color)) return new Color(v[0].GetSingle(), v[1].GetSingle(), v[2].GetSingle(), v[3].GetSingle());
+            if (t.IsArray)
+            {
+                var arr = Array.CreateInstance(t.GetElementType(), v.GetArrayLength());
+                for (int i = 0; i < arr.Length; i++) arr.SetValue(Convert(v[i], t.GetElementType(), root), i);
+                return arr;
+            }
+            throw new Exception($"{root.name}: can't set a {t.Name} from {v.ValueKind}");
         }
     }
 }

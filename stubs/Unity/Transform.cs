@@ -1,4 +1,5 @@
 // Stand-in for Unity (UnityEngine): Transform and RectTransform (local values stored, world values composed from parents).
+using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,36 +14,35 @@ namespace UnityEngine
 
         public Vector3 localPosition { get => lp; set => lp = value; }
         public Vector3 localScale { get => ls; set => ls = value; }
+        // Only the z angle turns an object (the game rotates in the screen plane only).
         public Vector3 localEulerAngles { get => le; set => le = value; }
-        public Quaternion localRotation { get => Quaternion.Euler(le); set => le = value.eulerAngles; }
-        public Quaternion rotation
-        {
-            get => parentT == null ? localRotation : parentT.rotation * localRotation;
-            set => localRotation = parentT == null ? value : Quaternion.Inverse(parentT.rotation) * value;
-        }
-        public Vector3 eulerAngles { get => parentT == null ? le : rotation.eulerAngles; set { if (parentT == null) le = value; else rotation = Quaternion.Euler(value); } }
+        internal float WorldAngle => parentT == null ? le.z : parentT.WorldAngle + le.z;
         public Vector3 position
         {
             get => parentT == null ? lp : parentT.TransformPoint(lp);
             set => lp = parentT == null ? value : parentT.InverseTransformPoint(value);
         }
-        public Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
+        internal Vector3 lossyScale => parentT == null ? ls : Vector3.Scale(parentT.lossyScale, ls);
 
-        public Vector3 TransformPoint(Vector3 p)
+        internal Vector3 TransformPoint(Vector3 p)
         {
-            var v = lp + localRotation * Vector3.Scale(ls, p);
+            var v = lp + Turn(Vector3.Scale(ls, p), le.z);
             return parentT == null ? v : parentT.TransformPoint(v);
         }
-        public Vector3 InverseTransformPoint(Vector3 p)
+        internal Vector3 InverseTransformPoint(Vector3 p)
         {
-            var v = (parentT == null ? p : parentT.InverseTransformPoint(p)) - lp;
-            v = Quaternion.Inverse(localRotation) * v;
+            var v = Turn((parentT == null ? p : parentT.InverseTransformPoint(p)) - lp, -le.z);
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+        }
+        static Vector3 Turn(Vector3 v, float degrees)
+        {
+            float a = degrees * Mathf.Deg2Rad, c = MathF.Cos(a), s = MathF.Sin(a);
+            return new Vector3(v.x * c - v.y * s, v.x * s + v.y * c, v.z);
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
         public Transform parent { get => parentT; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
+        internal Transform root { get { var t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
 
@@ -66,7 +66,7 @@ namespace UnityEngine
             if (ReferenceEquals(p, null) ? parentT == null : p == parentT) return;
             var g = gameObject;
             bool was = g.Live;
-            Vector3 wp = position, ws = lossyScale; var wr = rotation;
+            Vector3 wp = position, ws = lossyScale; float wa = WorldAngle;
             if (parentT != null) parentT.children.Remove(this);
             else EngineHost.RemoveRoot(g);
             parentT = p;
@@ -74,13 +74,11 @@ namespace UnityEngine
             else if (!g.isAsset) EngineHost.AddRoot(g);
             if (worldPositionStays)
             {
-                position = wp; rotation = wr;
+                position = wp; le.z = wa - (p == null ? 0 : p.WorldAngle);
                 var ps = p == null ? Vector3.one : p.lossyScale;
                 ls = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z));
             }
-            bool now = g.Live;
-            if (!was && now) EngineHost.Activate(g);
-            else if (was && !now) EngineHost.Deactivate(g);
+            EngineHost.LiveChanged(g, was);
         }
 
         public void SetAsLastSibling()

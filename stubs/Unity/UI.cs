@@ -1,7 +1,6 @@
 // Stand-in for Unity (UnityEngine, UnityEngine.UI): Canvas, CanvasGroup and the uGUI graphics (state only, nothing drawn).
 namespace UnityEngine
 {
-    [RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
         public Camera worldCamera { get; set; }
@@ -16,7 +15,6 @@ namespace UnityEngine
 
 namespace UnityEngine.UI
 {
-    [RequireComponent(typeof(RectTransform))]
     public class Graphic : Behaviour
     {
         public virtual Color color { get; set; } = Color.white;
