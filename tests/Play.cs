@@ -17,7 +17,6 @@ public static class Play
 		Environment.SetEnvironmentVariable("UNITY_PERSISTENT_DATA_PATH", Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N")));
 		EngineHost.SceneBuilders.Clear();
 		EngineHost.Reset();
-		Ads.AdsPlugin.AdReady = false;
 		Restart();
 	}
 
