@@ -4,18 +4,24 @@ using Xunit;
 
 public class ManagersTest
 {
+	// A level page (the generic LevelManager) started on a locked level, with its lock pop-up up.
+	static ScenLockedController OpenLockedLevel(int levelId)
+	{
+		Play.Begin();
+		GameData.Instance.CurrentLevelId = levelId;
+		var canvas = Play.Obj("Canvas");
+		Play.Add<LevelManager>("PageManager");
+		Assert.True(Play.Until(() => canvas.GetComponentInChildren<ScenLockedController>() != null, 5));
+		Play.Run(0.1f);
+		return canvas.GetComponentInChildren<ScenLockedController>();
+	}
+
 	// A level page behind the level lock: the lock pop-up stays while the purchase is unpaid,
 	// and the level begins once a purchase the test approved goes through.
 	[Fact]
 	public void LevelLockHoldsUntilLevelsPackIsBought()
 	{
-		Play.Begin();
-		GameData.Instance.CurrentLevelId = 3;
-		Play.Obj("Canvas");
-		Play.Add<LevelManager>("PageManager");
-		Assert.True(Play.Until(() => LockPopup() != null, 5));
-		Play.Run(0.1f);
-		var popup = LockPopup();
+		var popup = OpenLockedLevel(3);
 		bool began = false;
 		var removed = popup.removed;
 		popup.removed = () => { began = true; removed(); };
@@ -35,18 +41,10 @@ public class ManagersTest
 		Assert.Equal("", Play.Scene);
 	}
 
-	static ScenLockedController LockPopup() => GameObject.Find("/Canvas").GetComponentInChildren<ScenLockedController>();
-
 	[Fact]
 	public void LockPopupClosedUnpaidGoesBackToMap()
 	{
-		Play.Begin();
-		GameData.Instance.CurrentLevelId = 5;
-		Play.Obj("Canvas");
-		Play.Add<LevelManager>("PageManager");
-		Assert.True(Play.Until(() => LockPopup() != null, 5));
-		Play.Run(0.1f);
-		Play.Tap(LockPopup().transform.Find("CloseButton"));
+		Play.Tap(OpenLockedLevel(5).transform.Find("CloseButton"));
 		Assert.True(Play.Until(() => Play.Scene == MySceneManager.MapScene, 10));
 	}
 
