@@ -96,6 +96,7 @@ public class CutMiniGame : MonoBehaviour
 		_Panel = transform.Find ("PopUp/maskModel/Panel");
 		_CutsContral = transform.GetComponentInChildren<CutsSmallContral> ();
 		_FlyInContral = transform.GetComponentInChildren<CutFlyFoodContral> ();
+		transform.GetComponentInChildren<PopKnifeTool> ().OnHoverconfirmEvent.AddListener (onKnifeHover);
 	}
 
 	protected void showToolParticles (Vector3 pos)

@@ -89,6 +89,8 @@ public class DishMiniGame : MonoBehaviour
 		for (int i = 0; i < _dragtools.Length; i++)
 		{
 			_toolsPos.Add(_dragtools[i], _dragtools[i].transform.localPosition);
+			L5DragTool tool = _dragtools[i];
+			tool.OnHoverconfirmEvent.AddListener(delegate { onToolHoverd(tool); });
 		}
 		StartCoroutine(startDropTool());
 	}

@@ -23,7 +23,6 @@ public class L3Test
 	BoxCollider2D cutBoard, eat;
 	SkeletonAnimation adr, rya;
 	CutMiniGame mini;
-	bool? cutDone;
 
 	static SpriteRenderer Spr(string name, Transform parent, float x, float y, float size = 0)
 	{
@@ -160,10 +159,6 @@ public class L3Test
 		var pop = GameObject.Find("CutMiniGame(Clone)");
 		Assert.NotNull(pop);
 		mini = pop.GetComponent<CutMiniGame>();
-		// The prefab's knife calls the pop-up on each cut, as its persistent listener would.
-		mini.GetComponentInChildren<PopKnifeTool>().OnHoverconfirmEvent.AddListener(mini.onKnifeHover);
-		var done = mini._CallBack;
-		mini._CallBack = ok => { cutDone = ok; done(ok); };
 		Play.Run(1);
 	}
 
@@ -179,9 +174,9 @@ public class L3Test
 	{
 		PlayToCuts();
 		for (int n = 0; n < 6; n++) Cut(n);
-		Assert.True(Play.Until(() => cutDone != null && t2.transform.localScale.x == 1));
-		Assert.True(cutDone);
+		Assert.True(Play.Until(() => t2.transform.localScale.x == 1));
 		Assert.Null(GameObject.Find("CutMiniGame(Clone)"));
+		Assert.False(Drags(t21));
 
 		foreach (var v in vegs) Play.DragTo(t2, v);
 		Assert.All(vegs, v => Assert.Equal(1f, v.color.a));
@@ -230,11 +225,10 @@ public class L3Test
 	{
 		PlayToCuts();
 		Cut(0);
+		// The pop-up's own join counts one cut once.
+		Assert.Equal(1, (int)Play.Get(mini, "knifeHover"));
 		Play.Tap(mini.transform.Find("PopUp/Close"));
-		Assert.True(Play.Until(() => cutDone != null, 5));
-		Assert.False(cutDone);
-		Play.Run(1);
-		Assert.Null(GameObject.Find("CutMiniGame(Clone)"));
+		Assert.True(Play.Until(() => GameObject.Find("CutMiniGame(Clone)") == null, 5));
 		Assert.False(t21.toolFinished);
 		Assert.True(Drags(t21));
 		Assert.Equal(0f, t2.transform.localScale.x);

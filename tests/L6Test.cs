@@ -129,13 +129,16 @@ public class L6Test
 	{
 		Play.DragTo(tools["tool3"], spots[target]);
 		var game = GameObject.Find("DishMiniGame(Clone)");
-		var mini = game.GetComponent<DishMiniGame>();
 		var dishes = game.GetComponentsInChildren<L5DragTool>();
-		// As the pop-up's inspector joins each dish's confirm to onToolHoverd with that dish.
-		foreach (var d in dishes) d.OnHoverconfirmEvent.AddListener(() => mini.onToolHoverd(d));
 		Assert.True(Play.Until(() => !game.transform.Find("frontMask").gameObject.activeSelf, 5));
 		Assert.Equal(placemat, game.transform.Find("PopUp/GlassPanel/circle").GetComponent<Image>().sprite.name);
-		foreach (var d in dishes) Play.DragTo(d, d.collidersContainer);
+		for (int i = 0; i < dishes.Length; i++)
+		{
+			Play.DragTo(dishes[i], dishes[i].collidersContainer);
+			Play.Run(0.3f);
+			// The pop-up's own join counts each dish once.
+			Assert.Equal(i + 1, (int)Play.Get(game.GetComponent<DishMiniGame>(), "finishnum"));
+		}
 		Assert.True(Play.Until(() => game == null, 5));
 	}
 
