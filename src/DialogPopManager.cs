@@ -197,7 +197,7 @@ public class DialogPopManager : UIManager
 			}
 
 			// Without a voice clip the bubble is not scaled in; delayAgainShow fires the play
-			// callback and ends the page by timer alone.
+			// callback and advances the page by timer alone.
 			if(_AudioClip!=null)
 			{
 				showDialog();
@@ -219,6 +219,7 @@ public class DialogPopManager : UIManager
 		_pushOut.DOScale(new Vector3(1, 1, 1), 0.5f).OnComplete(()=>
 			{
 				_isBtnNextCan = true;
+				m_hideCoroutine = StartCoroutine(delayHideDialog());
 				if(_playcb != null)
 					_playcb(_talkDataIndex);
 			}
@@ -248,7 +249,8 @@ public class DialogPopManager : UIManager
 				_playcb(_talkDataIndex);
 
 		yield return new WaitForSeconds(_delayTime);
-		hideDialog();
+		_talkDataIndex ++;
+		setDialogData();
 	}
 
 	IEnumerator againShow()

@@ -83,15 +83,16 @@ public class L4Test
 		GameData.Instance.CurrentLevelId = 4;
 		MySceneManager.Instance.replaceSceneNoAds(MySceneManager.LevelScenes[3]);
 
-		// Each frame notes the boy's animations, the largest zoom and the animation on when the music changes.
+		// Each frame notes the boy's animations, the largest zoom, the animation on when the music changes and the clip then playing.
 		var anims = new List<string>();
-		string musicChangedOn = null;
+		string musicChangedOn = null, newMusic = null;
 		float zoom = 0;
 		Action watch = () =>
 		{
 			var a = Anim();
 			if (a != null && (anims.Count == 0 || anims[anims.Count - 1] != a)) anims.Add(a);
-			if (musicChangedOn == null && AudioManager.Instance.BgMusicSource.clip != mapMusic) musicChangedOn = a;
+			var bgm = AudioManager.Instance.BgMusicSource;
+			if (musicChangedOn == null && bgm.clip != mapMusic) { musicChangedOn = a; newMusic = bgm.isPlaying ? bgm.clip.name : null; }
 			if (content != null) zoom = Math.Max(zoom, content.transform.localScale.x);
 		};
 		EngineHost.AfterUpdate += watch;
@@ -101,6 +102,7 @@ public class L4Test
 		var closing = Enumerable.Range(2, 12).Select(i => "m4_" + i).ToArray();
 		Assert.Equal(closing, anims.SkipWhile(a => a != "m4_2").ToArray());
 		Assert.Equal("m4_3", musicChangedOn);
+		Assert.Equal("lv4_1", newMusic);
 		Assert.Equal(1, Slot("boy/bow_tie2").a);
 
 		Play.AssertLevelSaved(4);

@@ -54,11 +54,18 @@ public class ManagersTest
 		Play.Begin();
 		Play.Obj("Canvas");
 		var steps = new List<string>();
+		var at = new List<float>();
 		bool ended = false;
 		var popup = DialogPopManager.Show(GameData.Instance.projectPrivateSymbol + "/DialogConfigLevel_story1", () => ended = true,
-			step => steps.Add("play " + step), step => steps.Add("stop " + step));
+			step => { steps.Add("play " + step); at.Add(Time.time); }, step => { steps.Add("stop " + step); at.Add(Time.time); });
+		// A voiced page ends by itself its clip's length plus 0.5 s after the bubble has shown.
+		var clip = Resources.Load<AudioClip>(GameData.Instance.projectPrivateSymbol + "/DialogVo/blank");
+		Assert.True(Play.Until(() => steps.Count == 3, 10));
+		Assert.Equal(clip.length + 0.5f, at[1] - at[0], 0.05f);
+		// A NextButton tap ends the next page at once, and its timer no longer runs.
+		Play.Tap(popup.transform.Find("pushOut/NextButton"));
+		Assert.Equal("stop 2", steps[3]);
 		Assert.True(Play.Until(() => ended, 60));
-		// No voice clips ship: each page plays for its voTime, then ends, and the next follows.
 		Assert.Equal(new[] { "play 1", "stop 1", "play 2", "stop 2", "play 3", "stop 3", "play 4", "stop 4" }, steps);
 		Assert.True(popup == null);
 	}

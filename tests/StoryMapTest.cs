@@ -98,7 +98,7 @@ public class StoryMapTest
 		Assert.Equal(Vector3.zero, story._storys[3].localPosition);
 		Assert.Equal(MySceneManager.StoryScene, Play.Scene);
 
-		// The dialogue ends (four pages of 2 s), then the loading overlay brings the map, once.
+		// The dialogue's four voiced pages end, then the loading overlay brings the map, once.
 		Assert.True(Play.Until(() => SceneLoading2.current != null, 20));
 		Assert.Null(GameObject.Find("DialogPop(Clone)"));
 		Assert.True(Loaded(MySceneManager.MapScene));
