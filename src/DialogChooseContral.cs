@@ -21,7 +21,7 @@ public class DialogChooseContral : MonoBehaviour {
 	public static DialogChooseContral ShowDialogChoose() {
 		UnityEngine.Object obj = ResourcesLoader.loadResources (GameData.Instance.projectPrivateSymbol+"/DialogChoose");
 		GameObject  dout = (GameObject)GameObject.Instantiate(obj);
-		Transform tparent = GameObject.Find ("/Canvas").transform;
+		Transform tparent = GameObject.Find ("/Canvas")?.transform;
 		if (tparent != null) {
 			dout.transform.SetParent(tparent);
 			dout.transform.localPosition=Vector3.zero;

@@ -61,8 +61,8 @@ public class DialogPopManager : UIManager
 		_skip.gameObject.SetActive(enable);
 		if (enable)
 		{
-			// This adds btnTouchListener again on top of the one added in OnEnable, so a tap can
-			// call it twice.
+			// The one added in OnEnable is removed first, so a tap calls btnTouchListener once.
+			_pushOut.GetComponentInChildren<UIButtonDown>().RemoveListener(btnTouchListener);
 			_pushOut.GetComponentInChildren<UIButtonDown>().AddListener(btnTouchListener);
 		}
 	}
@@ -274,8 +274,8 @@ public class DialogPopManager : UIManager
 	void loadCsvData(System.Action endcbl = null)
 	{
 		TextAsset csvFile = Resources.Load (_csvPath) as TextAsset;
-		// Row 0 holds the column names; each later row becomes one page. Empty cells are skipped,
-		// so a missing enableMask stays 0.
+		// Row 0 holds the column names; each later row with a page number becomes one page, so a
+		// blank line is skipped. Empty or missing cells are skipped, so a missing enableMask stays 0.
 		List<List<string>> allData = MyDecode(csvFile.ToString());
 		List<string> _titleName = allData[0];
 		int hang = allData.Count;
@@ -285,7 +285,7 @@ public class DialogPopManager : UIManager
 			DataDialog data = new DataDialog (); ;
 			int currentindex = 0;
 			data.ableMask = 0;
-			for (int j = 0; j < lie; j++) {
+			for (int j = 0; j < lie && j < temp.Count; j++) {
 				string value = temp[j];
 				if(string.IsNullOrEmpty(value))
 					continue;
@@ -314,7 +314,8 @@ public class DialogPopManager : UIManager
 				}
 
 			}
-			_talkData.Add(currentindex, data);
+			if (currentindex > 0)
+				_talkData.Add(currentindex, data);
 		}
 		if (endcbl != null)
 			endcbl ();

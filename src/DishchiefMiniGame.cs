@@ -223,7 +223,7 @@ public class DishchiefMiniGame : MonoBehaviour
 				if (num > (float)_dragcheckdata[touchNum].distance)
 				{
 					Vector2 to = endpos - beganpos;
-					float num2 = Vector2.Angle(to, _dragcheckdata[touchNum].axle);
+					float num2 = Vector2.Angle(new Vector2(to.x * (float)handdire, to.y), _dragcheckdata[touchNum].axle);
 					if (num2 < (float)_dragcheckdata[touchNum].angle)
 					{
 						touchNum++;

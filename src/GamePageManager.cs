@@ -173,12 +173,12 @@ public abstract class GamePageManager : BasePageManager {
 		if( m_randCount == 0 )
 		{
 
-			// Picks an index different from the last one; with a single sound this loop never
-			// ends, and with none Range returns 0 and the load fails.
+			// Picks an index different from the last one; a single sound is picked again, and with
+			// none Range returns 0 and the load fails.
 			while(true)
 			{
 				int index = UnityEngine.Random.Range(0, sounds.Length);
-				if(m_soundIndex != index)
+				if(m_soundIndex != index || sounds.Length == 1)
 				{
 					m_soundIndex = index;
 					break;
@@ -196,7 +196,7 @@ public abstract class GamePageManager : BasePageManager {
 		while(true)
 		{
 			int index = UnityEngine.Random.Range(0, sounds.Length);
-			if(m_soundIndex != index)
+			if(m_soundIndex != index || sounds.Length == 1)
 			{
 				m_soundIndex = index;
 				break;

@@ -42,6 +42,7 @@ public class HoverTimesTool : CollisionTriggerTool {
         foreach (var hoverObj in hoverObjs) {
             if (hoverObj.enabled) {
                 ++_hoverNum;
+                onHoverDragingSound();
                 // The counter must reach _Speed + 1 before a repetition counts, so with _Speed =
                 // 15 one repetition takes 16 hover ticks.
                 if (_hoverNum > _Speed) {
@@ -69,7 +70,6 @@ public class HoverTimesTool : CollisionTriggerTool {
                     // 40 + 120/15 = 48 (integer division).
                     _proBar.SetPersent(_finishTimes * pertimes + (pertimes * _hoverNum / _Speed));
                 }
-                onHoverDragingSound();
             }
             // Only the first collider in the array is looked at, whether or not it is enabled.
             break;
@@ -108,7 +108,9 @@ public class HoverTimesTool : CollisionTriggerTool {
     protected override void OnDragToolEnd(UGUIDrag drag, UnityEngine.EventSystems.PointerEventData eventData) {
 
         base.OnDragToolEnd(drag, eventData);
-        _proBar.hideProgress(0);
+        if (_proBar != null) {
+            _proBar.hideProgress(0);
+        }
         OnToolHoverOut();
     }
 

@@ -346,14 +346,14 @@ public class L1DecorationContent : MonoBehaviour {
 				drag.updateContainer();
 				staredrag.transform.Find("default").GetComponent<SpriteRenderer>().sprite = obj as Sprite;
 				_T3tipsobj = staredrag;
+				// The drag hint is scheduled only once, 0.85 s after the first star has loaded,
+				// since ShowTool3Tips reads _T3tipsobj.
+				if (!_isTool3playTips) {
+					_isTool3playTips = true;
+					Invoke("ShowTool3Tips",0.85f);
+				}
 			}
 		});
-		// The drag hint is scheduled only once; the 0.85 s delay lets the star load first, since
-		// ShowTool3Tips reads _T3tipsobj.
-		if (!_isTool3playTips) {
-			_isTool3playTips = true;
-			Invoke("ShowTool3Tips",0.85f);
-		}
 	
 	}
 
@@ -523,9 +523,10 @@ public class L1DecorationContent : MonoBehaviour {
 		}
 		
 		if (finished) {
-			// Shows the Next button; it can happen again if a tool is finished a second time,
-			// adding another listener.
+			// Shows the Next button; it can happen again if a tool is finished a second time, so
+			// the listener is removed before it is added and stays single.
 			_btnNext.transform.DOScale(Vector3.one,0.6f).SetEase(Ease.OutBack);
+			_btnNext.RemoveListener(onNextBtnTouch);
 			_btnNext.AddListener(onNextBtnTouch);
 		}
 	}

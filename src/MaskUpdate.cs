@@ -29,6 +29,7 @@ public class MaskUpdate : MonoBehaviour
 			_proBar = ProgressBar.AddBarToScene();
 			_proBar.showProgress();
 		}
+		_progressUnm = 0;
 		_CanUpdate = true;
 	}
 

@@ -101,6 +101,7 @@ public class PopKnifeTool : CollisionTriggerTool
         }
         else {
             _Cut2Box.DOFade(0, 0.1f);
+            _Cut1Box.DOFade(1, 0.1f);
             resetKnifeT();
         }
     }

@@ -155,8 +155,15 @@ public class L1Test
 		}
 		Assert.True(tools[4].toolFinished);
 
+		// A menu opened and closed again once all are done: one tap on Next still starts one dialogue.
+		Open(2);
+		Pick(1);
+		Select();
 		Assert.True(Play.Until(() => c._btnNext.transform.localScale.x > 0.99f, 2));
 		Play.Tap(c._btnNext);
+		Assert.True(Play.Until(() => GameObject.Find("DialogPop(Clone)") != null, 5));
+		GameObject.Find("DialogPop(Clone)").name = "DialogPop";
+		Assert.Null(GameObject.Find("DialogPop(Clone)"));
 		Assert.True(Play.Until(() => Play.Scene == "Map", 40));
 		Assert.Equal("m1_6", adr.currentState);
 		Assert.Equal("standby", c._isabelModel.state.GetCurrent(0).AnimationName);

@@ -265,5 +265,11 @@ public class L5Test
 		Assert.Equal("L5MakeAdr", Play.Scene);
 		Play.Restart();
 		Assert.NotEqual(6, GameData.Instance.MaxCompleteLevel);
+
+		// The mask's timer started again fills its bar from zero.
+		var timer = scene.GetComponentInChildren<MaskUpdate>();
+		timer.StartUpdate();
+		EngineHost.Run(0.5f, 1 / 60f);
+		Assert.InRange(((ProgressBar)Play.Get(timer, "_proBar")).persent, 1, 20);
 	}
 }

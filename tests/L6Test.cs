@@ -5,7 +5,7 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
 
-// Level 6, table setting: the level played from the lock to the Map, and the napkin fold's swipe check.
+// Level 6, table setting: the level played from the lock to the Map, and the napkin fold's swipe check for either hand.
 public class L6Test
 {
 	L6TableContent content;
@@ -236,5 +236,12 @@ public class L6Test
 		Assert.True(folds[0].color.a == 1 && folds[1].color.a == 0);
 		Swipe(touch, Folds[0]);
 		Assert.True(folds[0].color.a == 0 && folds[1].color.a == 1);
+
+		// For the other hand the panel is mirrored, and so is the swipe each fold wants.
+		game.GetComponent<DishchiefMiniGame>().handDirection = -1;
+		Swipe(touch, Folds[1]);
+		Assert.Equal(1, folds[1].color.a);
+		Swipe(touch, new Vector2(-Folds[1].x, Folds[1].y));
+		Assert.True(folds[1].color.a == 0 && folds[2].color.a == 1);
 	}
 }

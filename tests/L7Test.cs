@@ -185,6 +185,8 @@ public class L7Test
 		var tool = go.AddComponent<HoverTimesTool>();
 		tool._Speed = 3;
 		tool._Times = 2;
+		tool.isPlaySoundOnHoverT = true;
+		tool._DragingSoundT = GameData.Instance.projectPrivateSymbol + "/DialogVo/blank";
 		tool.collidersContainer = spot.transform.parent;
 		int passes = 0, ends = 0;
 		tool.OnHoverOverOnceEvent.AddListener(() => passes++);
@@ -201,6 +203,8 @@ public class L7Test
 			Assert.Equal(expected == 2, tool.toolFinished);
 		}
 		Assert.Equal(1, ends);
+		// The looping hover sound stops with the tool.
+		Assert.DoesNotContain(AudioManager.Instance.Playing, s => s.loop);
 		Assert.False(spot.enabled);
 		Assert.False(drag.enabled);
 	}

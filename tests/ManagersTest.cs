@@ -62,7 +62,9 @@ public class ManagersTest
 		var clip = Resources.Load<AudioClip>(GameData.Instance.projectPrivateSymbol + "/DialogVo/blank");
 		Assert.True(Play.Until(() => steps.Count == 3, 10));
 		Assert.Equal(clip.length + 0.5f, at[1] - at[0], 0.05f);
-		// A NextButton tap ends the next page at once, and its timer no longer runs.
+		// A NextButton tap ends the next page at once, and its timer no longer runs; with the
+		// button enabled again a tap still counts once.
+		popup.setNextBtnEnable(true);
 		Play.Tap(popup.transform.Find("pushOut/NextButton"));
 		Assert.Equal("stop 2", steps[3]);
 		Assert.True(Play.Until(() => ended, 60));
@@ -70,11 +72,39 @@ public class ManagersTest
 		Assert.True(popup == null);
 	}
 
-	// The page buttons ask before they leave: no keeps the scene, yes goes to the map.
+	// A table with a blank line and a row without its last cells still plays each page.
+	[Fact]
+	public void DialogueTableWithBlankLineAndShortRowPlays()
+	{
+		Play.Begin();
+		Play.Obj("Canvas");
+		var name = GameData.Instance.projectPrivateSymbol + "/DialogConfigTest";
+		System.IO.File.WriteAllText(System.IO.Path.Combine(EngineHost.ResourcesPath, name + ".txt"),
+			"page@words@voPath@voTime@leftOrRight@enableMask\r\n1@Hi@DialogVo/blank@1@@\r\n\r\n2@Bye@DialogVo/blank\r\n\r\n");
+		var steps = new List<int>();
+		bool ended = false;
+		DialogPopManager.Show(name, () => ended = true, steps.Add);
+		Assert.True(Play.Until(() => ended, 20));
+		Assert.Equal(new[] { 1, 2 }, steps);
+	}
+
+	// A page's random voice with a single clip plays it again instead of waiting for another.
+	[Fact]
+	public void RandomSoundWithOneClipPlaysItAgain()
+	{
+		Play.Begin();
+		var page = Play.Add<L1Page>("PageManager");
+		page.SetSounds(new[] { GameData.Instance.projectPrivateSymbol + "/DialogVo/blank" });
+		Assert.True(System.Threading.Tasks.Task.Run(() => { page.PlayRandomSoundImmediately(); page.PlayRandomSoundImmediately(); }).Wait(5000));
+	}
+
+	// The page buttons ask before they leave: no keeps the scene, yes goes to the map. Without a
+	// Canvas no dialog is shown.
 	[Fact]
 	public void ConfirmDialogAnswersNoThenYes()
 	{
 		Play.Begin();
+		Assert.Null(DialogChooseContral.ShowDialogChoose());
 		EngineHost.SceneBuilders["L1Decoration"] = () => Play.Obj("Canvas");
 		UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("L1Decoration");
 		Play.Run(0.1f);
