@@ -16,7 +16,7 @@ public class L1DecorationContent : MonoBehaviour {
 
 	public ToolsPlate toolsPlate;
 	public SecondTools secondTools;
-	GameObject gameobjd;
+	GameObject selectionBorder;
 	public UIButtonDown _btnNext;
 
 	public Image _shineWhite;
@@ -197,18 +197,18 @@ public class L1DecorationContent : MonoBehaviour {
 
 		_ischanging = true;
 		// One selection border is made once and then moved under whichever item was chosen last.
-		if(gameobjd){
-			gameobjd.transform.SetParent(tool.transform);
-			gameobjd.transform.localScale = new Vector3(1f,1f,1f);
-			gameobjd.transform.localPosition = new Vector3(0,-15,0);
+		if(selectionBorder){
+			selectionBorder.transform.SetParent(tool.transform);
+			selectionBorder.transform.localScale = new Vector3(1f,1f,1f);
+			selectionBorder.transform.localPosition = new Vector3(0,-15,0);
 
 		}else{
 			Sprite sps = Resources.Load<Sprite>(GameData.Instance.projectPrivateSymbol + "/border_");
-			gameobjd = new GameObject(GameData.Instance.projectPrivateSymbol+"/border_");
-			gameobjd.AddComponent<Image>().sprite = sps;
-			gameobjd.transform.SetParent(tool.transform);
-			gameobjd.transform.localScale = new Vector3(1f,1f,1f);
-			gameobjd.transform.localPosition = new Vector3(0,-15,0);
+			selectionBorder = new GameObject(GameData.Instance.projectPrivateSymbol+"/border_");
+			selectionBorder.AddComponent<Image>().sprite = sps;
+			selectionBorder.transform.SetParent(tool.transform);
+			selectionBorder.transform.localScale = new Vector3(1f,1f,1f);
+			selectionBorder.transform.localPosition = new Vector3(0,-15,0);
 		}
 		ToolsImageLoader imgloader = secondTools.GetComponentInChildren<ToolsImageLoader> ();
 		if (imgloader != null) {
@@ -259,9 +259,9 @@ public class L1DecorationContent : MonoBehaviour {
 
 
 		if (_hovertool.name != "tool5") {
-			Collider2D[] temp =_hovertool.collidersContainer.GetComponentsInChildren<Collider2D>();
+			Collider2D[] colliders =_hovertool.collidersContainer.GetComponentsInChildren<Collider2D>();
 
-			foreach (Collider2D t in temp) {
+			foreach (Collider2D t in colliders) {
 				t.enabled =true;
 			}
 		}
@@ -335,7 +335,7 @@ public class L1DecorationContent : MonoBehaviour {
 		ResourcesLoader.Instance.loadStreamingAssets (GameData.Instance.projectPrivateSymbol + "/L1Decoration/star/" + indext + ".png", (Object obj) => {
 
 			if(obj!=null){
-				GameObject staredrag = (GameObject)Object.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/prefab/StarDrag"));
+				GameObject staredrag = Object.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/prefab/StarDrag"));
 				staredrag.transform.SetParent(_curtains);
 				// The new star lands at a random spot inside x from -1 to 1 and y from 1.5 to 3,
 				// slightly in front (z -0.1).
@@ -549,7 +549,7 @@ public class L1DecorationContent : MonoBehaviour {
 	}
 
 	protected void showParticlesLevel(Vector3 pos) {
-		GameObject ps = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/particles_finishlevel"));
+		GameObject ps = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/particles_finishlevel"));
 		ps.transform.SetParent(GameObject.Find("/Canvas").transform, false);
 	}
 	#endregion

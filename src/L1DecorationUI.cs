@@ -46,9 +46,9 @@ public class L1DecorationUI : UIManager {
 
 	public BaseTool getTool(string toolName) {
 		foreach (BaseTool[] tools in m_toolsList) {
-			foreach (BaseTool temp in tools) {
-				if(temp.toolName.Equals(toolName)) {
-					return temp;
+			foreach (BaseTool tool in tools) {
+				if(tool.toolName.Equals(toolName)) {
+					return tool;
 				}
 			}
 		}

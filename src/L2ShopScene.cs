@@ -19,7 +19,7 @@ public class L2ShopScene : MonoBehaviour
     public SecondTools secondTools;
 
     //顶层标志
-    private GameObject gameobjd = null;
+    private GameObject selectionBorder = null;
 
     //按钮
     public UIButtonDown _BtnNext;
@@ -316,22 +316,22 @@ public class L2ShopScene : MonoBehaviour
 
             // A single border object is created once and then moved under whichever option was
             // chosen last.
-            if (gameobjd)
+            if (selectionBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                selectionBorder.transform.SetParent(tool.transform);
+                selectionBorder.transform.localScale = new Vector3(1, 1, 1);
+                selectionBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
             else
             {
                 //标识界面
                 Sprite _border1 = Resources.Load<Sprite>(GameData.Instance.projectPrivateSymbol + "/border_");
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<Image>().sprite = _border1;
+                selectionBorder = new GameObject("border_");
+                selectionBorder.AddComponent<Image>().sprite = _border1;
 
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, 0, 0);
+                selectionBorder.transform.SetParent(tool.transform);
+                selectionBorder.transform.localScale = new Vector3(1, 1, 1);
+                selectionBorder.transform.localPosition = new Vector3(0, 0, 0);
             }
 
             //修改药品的按钮不让点
@@ -365,12 +365,12 @@ public class L2ShopScene : MonoBehaviour
         toolsPlate.popTools();
 
         //所有区域物体激活
-        Collider2D[] col3 = _hovertool.collidersContainer.GetComponentsInChildren<Collider2D>();
+        Collider2D[] colliders = _hovertool.collidersContainer.GetComponentsInChildren<Collider2D>();
         // Turns every collider in the hovered tool's container back on, presumably after the menu
         // had them off.
-        foreach (Collider2D col33 in col3)
+        foreach (Collider2D col in colliders)
         {
-            col33.enabled = true;
+            col.enabled = true;
         }
 
         //tool2完成后激活tool3
@@ -534,9 +534,9 @@ public class L2ShopScene : MonoBehaviour
     IEnumerator enableTool3()
     {
         yield return new WaitForSeconds(0.5f);
-        BaseTool tool1 = _UICanver.getTool("tool3") as BaseTool;
-        tool1.finishTool();
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        BaseTool tool3 = _UICanver.getTool("tool3");
+        tool3.finishTool();
+        tool3.transform.GetComponent<UGUIDrag>().enabled = false;
         setToolEnable("tool5", true);
         checkToolFinish();
     }
@@ -642,9 +642,9 @@ public class L2ShopScene : MonoBehaviour
     IEnumerator enableTool5()
     {
         yield return new WaitForSeconds(0.5f);
-        BaseTool tool1 = _UICanver.getTool("tool5") as BaseTool;
-        tool1.finishTool();
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        BaseTool tool5 = _UICanver.getTool("tool5");
+        tool5.finishTool();
+        tool5.transform.GetComponent<UGUIDrag>().enabled = false;
         checkToolFinish();
     }
 
@@ -657,7 +657,7 @@ public class L2ShopScene : MonoBehaviour
         // Checks tool1 to tool5 by name; each one has to exist or this throws.
         for (int i = 1; i < 6; i++)
         {
-            var tool = _UICanver.getTool("tool" + i) as BaseTool;
+            var tool = _UICanver.getTool("tool" + i);
             if (!tool.toolFinished)
             {
                 allFinish = false;

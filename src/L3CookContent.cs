@@ -144,19 +144,19 @@ public class L3CookContent : MonoBehaviour {
 	IEnumerator enableTool1_2()
 	{
 		yield return new WaitForSeconds (0.5f);
-		BaseTool tool1 = _UICanver.getTool ("tool1_2");
-		tool1.transform.GetComponent<UGUIDrag> ().enabled = false;
+		BaseTool tool1_2 = _UICanver.getTool ("tool1_2");
+		tool1_2.transform.GetComponent<UGUIDrag> ().enabled = false;
 		yield return new WaitForEndOfFrame ();
 		// Dragging is disabled before the hide tween so the tool can't be picked up again while it
 		// shrinks.
-		tool1.transform.DOScale (Vector3.zero, 0.4f).SetDelay (0.5f).SetEase (Ease.InBack);
+		tool1_2.transform.DOScale (Vector3.zero, 0.4f).SetDelay (0.5f).SetEase (Ease.InBack);
 		showTool1_1 ();
 	}
 
 	void showTool1_1()
 	{
-		BaseTool tool1 = _UICanver.getTool ("tool1_1");
-		tool1.transform.DOScale (Vector3.one, 0.4f).SetDelay (0.6f).SetEase (Ease.OutBack);
+		BaseTool tool1_1 = _UICanver.getTool ("tool1_1");
+		tool1_1.transform.DOScale (Vector3.one, 0.4f).SetDelay (0.6f).SetEase (Ease.OutBack);
 	}
 
 	//1_1
@@ -173,10 +173,10 @@ public class L3CookContent : MonoBehaviour {
 	IEnumerator enableTool1_1()
 	{
 		yield return new WaitForSeconds (0.5f);
-		BaseTool tool1 = _UICanver.getTool ("tool1_1");
-		tool1.transform.GetComponent<UGUIDrag> ().enabled = false;
+		BaseTool tool1_1 = _UICanver.getTool ("tool1_1");
+		tool1_1.transform.GetComponent<UGUIDrag> ().enabled = false;
 		yield return new WaitForEndOfFrame ();
-		tool1.transform.DOScale (Vector3.zero, 0.4f).SetDelay (0.5f).SetEase (Ease.InBack);
+		tool1_1.transform.DOScale (Vector3.zero, 0.4f).SetDelay (0.5f).SetEase (Ease.InBack);
 		showTool1 ();
 	}
 
@@ -204,8 +204,8 @@ public class L3CookContent : MonoBehaviour {
 	{
 		//2_1 菜刀
 		AudioManager.Instance.PlaySoundEffect (GameData.Instance.projectPrivateSymbol + "/Level_3/Cut the vegetables");
-		GameObject gameobjd = CutMiniGame.ShowMiniGame ();
-		gameobjd.GetComponent<CutMiniGame>()._CallBack = onTool2_1Finish;
+		GameObject miniGame = CutMiniGame.ShowMiniGame ();
+		miniGame.GetComponent<CutMiniGame>()._CallBack = onTool2_1Finish;
 	}
 
 	/// <summary>
@@ -244,10 +244,10 @@ public class L3CookContent : MonoBehaviour {
 	IEnumerator enableTool2()
 	{
 		yield return new WaitForEndOfFrame ();
-		BaseTool tool1 = _UICanver.getTool ("tool2");
-		tool1.finishTool ();
+		BaseTool tool2 = _UICanver.getTool ("tool2");
+		tool2.finishTool ();
 		yield return new WaitForSeconds (0.5f);
-		tool1.transform.GetComponent<UGUIDrag> ().enabled = false;
+		tool2.transform.GetComponent<UGUIDrag> ().enabled = false;
 		RollBamContral rollbam = transform.GetComponentInChildren<RollBamContral> ();
 		rollbam.setRollTouchEnable (true);
 		// The rolling mat gets touch input only after tool2 is finished; rolling completion then
@@ -313,18 +313,18 @@ public class L3CookContent : MonoBehaviour {
 	/// </summary>
 	BaseTool setToolEnable(string toolname, bool tActive = true)
 	{
-		BaseTool tool4 = _UICanver.getTool (toolname);
-		if (tool4 != null) {
+		BaseTool tool = _UICanver.getTool (toolname);
+		if (tool != null) {
 			if (tActive) {
-				tool4.transform.Find ("Mask").gameObject.SetActive(false);
-				tool4.transform.GetComponent<UGUIDrag> ().enabled = true;
-				tool4.clickToolSoundPath = GameData.Instance.projectPrivateSymbol + "/Tools/button36";
+				tool.transform.Find ("Mask").gameObject.SetActive(false);
+				tool.transform.GetComponent<UGUIDrag> ().enabled = true;
+				tool.clickToolSoundPath = GameData.Instance.projectPrivateSymbol + "/Tools/button36";
 			} else {
-				tool4.transform.Find ("Mask").gameObject.SetActive(true);
-				tool4.transform.GetComponent<UGUIDrag> ().enabled = false;
-				tool4.clickToolSoundPath = String.Empty;
+				tool.transform.Find ("Mask").gameObject.SetActive(true);
+				tool.transform.GetComponent<UGUIDrag> ().enabled = false;
+				tool.clickToolSoundPath = String.Empty;
 			}
-			return tool4;
+			return tool;
 		} else {
 			return null;
 		}

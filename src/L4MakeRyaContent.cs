@@ -182,7 +182,7 @@ public class L4MakeRyaContent : MonoBehaviour
     {
         // The star effect is parented to the root Canvas, so pos must be a world position on that
         // canvas.
-        GameObject particles = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstarUI"));
+        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstarUI"));
         particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         particles.transform.position = pos;
         //播放音效
@@ -340,12 +340,12 @@ public class L4MakeRyaContent : MonoBehaviour
         // Waits a frame so the popup's Destroy has taken effect before the tool is marked
         // finished.
         yield return new WaitForEndOfFrame();
-        BaseTool tool1 = _UICanver.getTool("tool2");
+        BaseTool tool2 = _UICanver.getTool("tool2");
         //完成该工具
-        tool1.finishTool();
+        tool2.finishTool();
         yield return new WaitForSeconds(0.5f);
         //禁止拖动
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool2.transform.GetComponent<UGUIDrag>().enabled = false;
         checkTool1_4Finish();
     }
 
@@ -383,12 +383,12 @@ public class L4MakeRyaContent : MonoBehaviour
     IEnumerator enableTool3()
     {
         yield return new WaitForEndOfFrame();
-        BaseTool tool1 = _UICanver.getTool("tool3");
+        BaseTool tool3 = _UICanver.getTool("tool3");
         //完成该工具
-        tool1.finishTool();
+        tool3.finishTool();
         yield return new WaitForSeconds(0.5f);
         //禁止拖动
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool3.transform.GetComponent<UGUIDrag>().enabled = false;
         //工具4可拖动 乱领带
         setToolEnable("tool4", true);
         checkTool1_4Finish();
@@ -435,12 +435,12 @@ public class L4MakeRyaContent : MonoBehaviour
     IEnumerator enableTool4()
     {
         yield return new WaitForEndOfFrame();
-        BaseTool tool1 = _UICanver.getTool("tool4");
+        BaseTool tool4 = _UICanver.getTool("tool4");
         //完成该工具
-        tool1.finishTool();
+        tool4.finishTool();
         yield return new WaitForSeconds(0.5f);
         //禁止拖动
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool4.transform.GetComponent<UGUIDrag>().enabled = false;
         checkTool1_4Finish();
     }
 
@@ -464,12 +464,12 @@ public class L4MakeRyaContent : MonoBehaviour
     IEnumerator enableTool5()
     {
         yield return new WaitForEndOfFrame();
-        BaseTool tool1 = _UICanver.getTool("tool5");
+        BaseTool tool5 = _UICanver.getTool("tool5");
         //完成该工具
-        tool1.finishTool();
+        tool5.finishTool();
         yield return new WaitForSeconds(0.5f);
         //禁止拖动
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool5.transform.GetComponent<UGUIDrag>().enabled = false;
         yield return new WaitForEndOfFrame();
         //工具隐藏
         toolsPlate.hideTools(0.5f);
@@ -628,7 +628,7 @@ public class L4MakeRyaContent : MonoBehaviour
     /// <param name="pos">粒子挂载的父物体坐标</param>
     protected void showParticlesLevel(Vector3 pos)
     {
-        GameObject particles = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/particles_finishlevel"));
+        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/particles_finishlevel"));
         particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
     }
 

@@ -15,7 +15,7 @@ public class L5MakeAdrContent : MonoBehaviour {
     public L5MakeAdrUI _UICanver;
     public ToolsPlate toolsPlate;
     public SecondTools secondTools;
-    GameObject gameobjd;
+    GameObject selectionBorder;
     FingerTips m_fingerTips;
 
     public Armature _AdrMainModel;
@@ -291,17 +291,17 @@ public class L5MakeAdrContent : MonoBehaviour {
             _ischanging = true;
             // A single selection frame is moved between slots instead of making a new one for each
             // pick.
-            if (gameobjd) {
-                gameobjd.transform.SetParent (tool.transform);
-                gameobjd.transform.localScale = new Vector3 (1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3 (0, -15, 0);
+            if (selectionBorder) {
+                selectionBorder.transform.SetParent (tool.transform);
+                selectionBorder.transform.localScale = new Vector3 (1, 1, 1);
+                selectionBorder.transform.localPosition = new Vector3 (0, -15, 0);
             } else {
                 Sprite image = Resources.Load (GameData.Instance.projectPrivateSymbol + "/border_", typeof(Sprite)) as Sprite;
-                gameobjd = new GameObject ("border_");
-                gameobjd.AddComponent<Image> ().sprite = image;
-                gameobjd.transform.SetParent (tool.transform);
-                gameobjd.transform.localScale = new Vector3 (1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3 (0, -15, 0);
+                selectionBorder = new GameObject ("border_");
+                selectionBorder.AddComponent<Image> ().sprite = image;
+                selectionBorder.transform.SetParent (tool.transform);
+                selectionBorder.transform.localScale = new Vector3 (1, 1, 1);
+                selectionBorder.transform.localPosition = new Vector3 (0, -15, 0);
             }
        
             ToolsImageLoader toolsImageLoader = secondTools.GetComponentInChildren<ToolsImageLoader> ();
@@ -372,17 +372,17 @@ public class L5MakeAdrContent : MonoBehaviour {
     /// </summary>
     void setToolEnable (string toolname, bool tActive = true)
     {
-        BaseTool tool1 = _UICanver.getTool (toolname);
-        if (tool1 != null) {
+        BaseTool tool = _UICanver.getTool (toolname);
+        if (tool != null) {
             if (tActive) {
-                tool1.transform.Find ("Mask").gameObject.SetActive (false);
-                tool1.transform.GetComponent<UGUIDrag> ().enabled = true;
-                tool1.clickToolSoundPath= GameData.Instance.projectPrivateSymbol + "/Tools/button36";
+                tool.transform.Find ("Mask").gameObject.SetActive (false);
+                tool.transform.GetComponent<UGUIDrag> ().enabled = true;
+                tool.clickToolSoundPath= GameData.Instance.projectPrivateSymbol + "/Tools/button36";
 
             } else {
-                tool1.transform.Find ("Mask").gameObject.SetActive (true);
-                tool1.transform.GetComponent<UGUIDrag> ().enabled = false;
-                tool1.clickToolSoundPath = string.Empty;
+                tool.transform.Find ("Mask").gameObject.SetActive (true);
+                tool.transform.GetComponent<UGUIDrag> ().enabled = false;
+                tool.clickToolSoundPath = string.Empty;
             }
         }
        
@@ -462,10 +462,10 @@ public class L5MakeAdrContent : MonoBehaviour {
         yield return new WaitForEndOfFrame ();
         // Runs one frame after the tween callback, so the mask is destroyed outside its own tween.
         Destroy (_faceMaskSpr.gameObject);
-        BaseTool tool1 = _UICanver.getTool ("tool2");
-        tool1.finishTool ();
+        BaseTool tool2 = _UICanver.getTool ("tool2");
+        tool2.finishTool ();
         yield return new WaitForSeconds (0.5f);
-        tool1.transform.GetComponent<UGUIDrag> ().enabled = false;
+        tool2.transform.GetComponent<UGUIDrag> ().enabled = false;
         setToolEnable ("tool3", true);
         setToolEnable ("tool4", true);
     }
@@ -475,15 +475,15 @@ public class L5MakeAdrContent : MonoBehaviour {
 
     private void checkTool3_4Finish ()
     {
-        bool tb = true;
+        bool isFinish = true;
         // Checks tool3 and tool4 only; tool5 unlocks once both are finished.
         for (int i = 3; i < 5; i++) {
             BaseTool tool = _UICanver.getTool ("tool" + i);
             if (!tool.toolFinished) {
-                tb = false;
+                isFinish = false;
             }
         }
-        if (tb) {
+        if (isFinish) {
             setToolEnable ("tool5", true);
         }
     }
@@ -547,10 +547,10 @@ public class L5MakeAdrContent : MonoBehaviour {
     IEnumerator tool5FinishEnable ()
     {
         yield return new WaitForEndOfFrame ();
-        BaseTool tool1 = _UICanver.getTool ("tool5");
-        tool1.finishTool ();
+        BaseTool tool5 = _UICanver.getTool ("tool5");
+        tool5.finishTool ();
         yield return new WaitForSeconds (0.8f);
-        tool1.transform.GetComponent<UGUIDrag> ().enabled = false;
+        tool5.transform.GetComponent<UGUIDrag> ().enabled = false;
         checkToolFinish ();
     }
 
@@ -561,15 +561,15 @@ public class L5MakeAdrContent : MonoBehaviour {
 
     void checkToolFinish ()
     {
-        bool tb = true;
+        bool isFinish = true;
         // All five tools, tool1 to tool5, must be finished before the ending starts.
         for (int i = 1; i < 6; i++) {
             BaseTool tool = _UICanver.getTool ("tool" + i);
             if (!tool.toolFinished) {
-                tb = false;
+                isFinish = false;
             }
         }
-        if (tb) {
+        if (isFinish) {
             toolsPlate.hideTools (0.3f);
             secondTools.hideTools (0f);
             UIButtonShow.HideUIButton ();

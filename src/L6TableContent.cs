@@ -9,7 +9,7 @@ public class L6TableContent : MonoBehaviour
     public L6TableUI _UICanver;
     public ToolsPlate toolsPlate;
     public SecondTools secondTools;
-    GameObject gameobjd;
+    GameObject selectionBorder;
     FingerTips m_fingerTips;
     public Image _shineWhite;
     public Spine.Unity.SkeletonAnimation _RyaModel;
@@ -283,20 +283,20 @@ public class L6TableContent : MonoBehaviour
             _ischanging = true;
             // One border object is kept and moved under whichever entry was tapped last, so only a
             // single entry is ever marked.
-            if (gameobjd)
+            if (selectionBorder)
             {
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, -15, 0);
+                selectionBorder.transform.SetParent(tool.transform);
+                selectionBorder.transform.localScale = new Vector3(1, 1, 1);
+                selectionBorder.transform.localPosition = new Vector3(0, -15, 0);
             }
             else
             {
                 Sprite sprrb = Resources.Load<Sprite>(GameData.Instance.projectPrivateSymbol + "/border_");
-                gameobjd = new GameObject("border_");
-                gameobjd.AddComponent<Image>().sprite = sprrb;
-                gameobjd.transform.SetParent(tool.transform);
-                gameobjd.transform.localScale = new Vector3(1, 1, 1);
-                gameobjd.transform.localPosition = new Vector3(0, -15, 0);
+                selectionBorder = new GameObject("border_");
+                selectionBorder.AddComponent<Image>().sprite = sprrb;
+                selectionBorder.transform.SetParent(tool.transform);
+                selectionBorder.transform.localScale = new Vector3(1, 1, 1);
+                selectionBorder.transform.localPosition = new Vector3(0, -15, 0);
             }
             ToolsImageLoader imagel = secondTools.GetComponentInChildren<ToolsImageLoader>();
             if (imagel != null)
@@ -352,7 +352,7 @@ public class L6TableContent : MonoBehaviour
     }
     protected void showToolParticles(Vector3 pos)
     {
-        GameObject parclGB = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstar"));
+        GameObject parclGB = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstar"));
         parclGB.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         parclGB.transform.position = pos;
         AudioManager.Instance.PlaySoundEffect(GameData.Instance.projectPrivateSymbol + "/UI/shiny", 1f, 0f, true);
@@ -492,9 +492,9 @@ public class L6TableContent : MonoBehaviour
         {
             if (_dish2.color.a > 0.5f)
             {
-                BaseTool tool1 = _UICanver.getTool("tool3");
-                tool1.finishTool();
-                tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+                BaseTool tool3 = _UICanver.getTool("tool3");
+                tool3.finishTool();
+                tool3.transform.GetComponent<UGUIDrag>().enabled = false;
                 setToolEnable("tool4", true);
             }
         }
@@ -544,10 +544,10 @@ public class L6TableContent : MonoBehaviour
         {
             if (_dishchief2.color.a > 0.5f)
             {
-                BaseTool tool1 = _UICanver.getTool("tool4");
-                tool1.finishTool();
+                BaseTool tool4 = _UICanver.getTool("tool4");
+                tool4.finishTool();
                 yield return new WaitForSeconds(0.3f);
-                tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+                tool4.transform.GetComponent<UGUIDrag>().enabled = false;
                 setToolEnable("tool5_1", true);
             }
         }
@@ -565,19 +565,19 @@ public class L6TableContent : MonoBehaviour
     IEnumerator tool5_1Enable()
     {
         yield return new WaitForEndOfFrame();
-        BaseTool tool1 = _UICanver.getTool("tool5_1");
-        tool1.finishTool();
+        BaseTool tool5_1 = _UICanver.getTool("tool5_1");
+        tool5_1.finishTool();
         yield return new WaitForSeconds(0.5f);
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool5_1.transform.GetComponent<UGUIDrag>().enabled = false;
         // The wine tool shrinks away while showTool5 grows the candle tool in its place, 0.2 s
         // later.
-        tool1.transform.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack);
+        tool5_1.transform.DOScale(Vector3.zero, 0.4f).SetEase(Ease.InBack);
         showTool5();
     }
     void showTool5()
     {
-        BaseTool tool1 = _UICanver.getTool("tool5");
-        tool1.transform.DOScale(Vector3.one, 0.4f).SetDelay(0.2f).SetEase(Ease.OutBack);
+        BaseTool tool5 = _UICanver.getTool("tool5");
+        tool5.transform.DOScale(Vector3.one, 0.4f).SetDelay(0.2f).SetEase(Ease.OutBack);
         AudioManager.Instance.PlaySoundEffect(GameData.Instance.projectPrivateSymbol + "/Tools/place", 1f, 0f, true);
     }
     //蜡烛
@@ -590,27 +590,27 @@ public class L6TableContent : MonoBehaviour
     IEnumerator tool5Enable()
     {
         yield return new WaitForEndOfFrame();
-        BaseTool tool1 = _UICanver.getTool("tool5");
-        tool1.finishTool();
+        BaseTool tool5 = _UICanver.getTool("tool5");
+        tool5.finishTool();
         yield return new WaitForSeconds(0.5f);
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool5.transform.GetComponent<UGUIDrag>().enabled = false;
         // The candle is the last step, so the full check runs here after its tool is marked done.
         checkToolFinish();
     }
     void checkToolFinish()
     {
-        bool falg = true;
+        bool allFinish = true;
         // Checks "tool1" to "tool5"; tool5_1 is not in this loop. getTool must return all five,
         // since a null result is not guarded here.
         for (int i = 1; i < 6; i++)
         {
-            BaseTool tool1 = _UICanver.getTool("tool" + i);
-            if (!tool1.toolFinished)
+            BaseTool tool = _UICanver.getTool("tool" + i);
+            if (!tool.toolFinished)
             {
-                falg = false;
+                allFinish = false;
             }
         }
-        if (falg)
+        if (allFinish)
         {
             toolsPlate.hideTools(0.3f);
             secondTools.hideTools(0f);
@@ -725,7 +725,7 @@ public class L6TableContent : MonoBehaviour
 
     protected void showParticlesLevel(Vector3 pos)
     {
-        GameObject parclGB = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/particles_finishlevel"));
+        GameObject parclGB = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/particles_finishlevel"));
         parclGB.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         AudioManager.Instance.PlaySoundEffect(GameData.Instance.projectPrivateSymbol + "/UI/shiny", 1f, 0f, true);
     }

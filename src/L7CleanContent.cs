@@ -161,7 +161,7 @@ public class L7CleanContent : MonoBehaviour
 
     protected void showToolParticles(Vector3 pos)
     {
-        GameObject forshow = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstar")) as GameObject;
+        GameObject forshow = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstar"));
         forshow.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         forshow.transform.position = pos;
         AudioManager.Instance.PlaySoundEffect(GameData.Instance.projectPrivateSymbol + "/UI/shiny");
@@ -232,8 +232,8 @@ public class L7CleanContent : MonoBehaviour
     private IEnumerator enableTool2()
     {
         yield return new WaitForSeconds(0.5f);
-        BaseTool tool1 = _UICanver.getTool("tool2");
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        BaseTool tool2 = _UICanver.getTool("tool2");
+        tool2.transform.GetComponent<UGUIDrag>().enabled = false;
         setToolEnable("tool3");
         setToolEnable("tool4");
     }
@@ -276,9 +276,9 @@ public class L7CleanContent : MonoBehaviour
     private IEnumerator enableTool3()
     {
         yield return new WaitForSeconds(0.5f);
-        BaseTool tool1 = _UICanver.getTool("tool3");
-        tool1.finishTool();
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        BaseTool tool3 = _UICanver.getTool("tool3");
+        tool3.finishTool();
+        tool3.transform.GetComponent<UGUIDrag>().enabled = false;
         checkToolFinish();
     }
 
@@ -299,9 +299,9 @@ public class L7CleanContent : MonoBehaviour
     private IEnumerator enableTool4()
     {
         yield return new WaitForSeconds(0.5f);
-        BaseTool tool1 = _UICanver.getTool("tool4");
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
-        tool1.GetComponent<AlphaChangeTool>().resetCollider();
+        BaseTool tool4 = _UICanver.getTool("tool4");
+        tool4.transform.GetComponent<UGUIDrag>().enabled = false;
+        tool4.GetComponent<AlphaChangeTool>().resetCollider();
         setToolEnable("tool5");
     }
 
@@ -313,8 +313,8 @@ public class L7CleanContent : MonoBehaviour
     private IEnumerator tool5FinishEnable()
     {
         yield return new WaitForSeconds(0.6f);
-        BaseTool tool1 = _UICanver.getTool("tool5");
-        tool1.transform.GetComponent<UGUIDrag>().enabled = false;
+        BaseTool tool5 = _UICanver.getTool("tool5");
+        tool5.transform.GetComponent<UGUIDrag>().enabled = false;
         checkToolFinish();
     }
 
@@ -427,7 +427,7 @@ public class L7CleanContent : MonoBehaviour
 
     protected void showParticlesLevel(Vector3 pos)
     {
-        GameObject forshow = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/particles_finishlevel")) as GameObject;
+        GameObject forshow = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/particles_finishlevel"));
         forshow.transform.SetParent(GameObject.Find("/Canvas").transform, false);
     }
 
