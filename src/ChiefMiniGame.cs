@@ -89,9 +89,9 @@ public class ChiefMiniGame : MonoBehaviour
 	protected void showToolParticles(Vector3 pos)
 	{
 		
-		GameObject materialUnlockParticle = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol+"/1toolstarUI")) as GameObject;
-		materialUnlockParticle.transform.SetParent(GameObject.Find("/Canvas").transform, false);
-		materialUnlockParticle.transform.position = pos;
+		GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol+"/1toolstarUI"));
+		particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
+		particles.transform.position = pos;
 		AudioManager.Instance.PlaySoundEffect (GameData.Instance.projectPrivateSymbol+"/UI/shiny");
 	}
 	private void SetTouchBegan()

@@ -51,12 +51,12 @@ public class CutMiniGame : MonoBehaviour
 
 	public static GameObject ShowMiniGame ()
 	{
-		UnityEngine.Object levelLoader = ResourcesLoader.loadResources (GameData.Instance.projectPrivateSymbol + "/prefab/CutMiniGame");
-		GameObject gameObject = Instantiate (levelLoader) as GameObject;
+		UnityEngine.Object prefab = ResourcesLoader.loadResources (GameData.Instance.projectPrivateSymbol + "/prefab/CutMiniGame");
+		GameObject instance = Instantiate (prefab) as GameObject;
 		// The prefab's canvas needs a camera to render in camera space, so the main camera is
 		// attached on every spawn.
-		gameObject.transform.GetComponent<Canvas> ().worldCamera = Camera.main;
-		return gameObject;
+		instance.transform.GetComponent<Canvas> ().worldCamera = Camera.main;
+		return instance;
 	}
 
 	protected void Awake ()

@@ -43,19 +43,19 @@ public class DishMiniGame : MonoBehaviour
 
 	public static GameObject ShowMiniGame()
 	{
-		UnityEngine.Object original = ResourcesLoader.loadResources(GameData.Instance.projectPrivateSymbol + "/prefab/DishMiniGame");
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
-		gameObject.transform.GetComponent<Canvas>().worldCamera = Camera.main;
-		return gameObject;
+		UnityEngine.Object prefab = ResourcesLoader.loadResources(GameData.Instance.projectPrivateSymbol + "/prefab/DishMiniGame");
+		GameObject instance = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		instance.transform.GetComponent<Canvas>().worldCamera = Camera.main;
+		return instance;
 	}
 
 	protected void Awake()
 	{
-		CloseBtn = base.transform.Find("PopUp/Close");
-		Mask = base.transform.Find("Mask").GetComponent<Image>();
-		PopUp = base.transform.Find("PopUp");
+		CloseBtn = transform.Find("PopUp/Close");
+		Mask = transform.Find("Mask").GetComponent<Image>();
+		PopUp = transform.Find("PopUp");
 		// The scale-in only runs when a PopUp child exists; Mask has no such check.
-		if ((bool)PopUp)
+		if (PopUp)
 		{
 			PopUp.localScale = Vector3.zero;
 		}
@@ -64,7 +64,7 @@ public class DishMiniGame : MonoBehaviour
 		Mask.color = color;
 		AudioManager.Instance.PlaySoundEffect(GameData.Instance.projectPrivateSymbol + "/UI/pop_up_open");
 		Mask.DOFade(0.6f, 0.25f);
-		if ((bool)PopUp)
+		if (PopUp)
 		{
 			PopUp.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).SetDelay(0.2f);
 		}
@@ -85,7 +85,7 @@ public class DishMiniGame : MonoBehaviour
 	private void Start()
 	{
 		// Positions must be read here, before startDropTool moves every tool to the origin.
-		_dragtools = base.transform.GetComponentsInChildren<L5DragTool>();
+		_dragtools = transform.GetComponentsInChildren<L5DragTool>();
 		for (int i = 0; i < _dragtools.Length; i++)
 		{
 			_toolsPos.Add(_dragtools[i], _dragtools[i].transform.localPosition);
@@ -104,7 +104,7 @@ public class DishMiniGame : MonoBehaviour
 		backToolStation();
 		yield return new WaitForSeconds(1.5f);
 		// The front mask blocks input until the tools have finished moving to the centre.
-		base.transform.Find("frontMask").gameObject.SetActive(false);
+		transform.Find("frontMask").gameObject.SetActive(false);
 	}
 
 	private void loadDishPlace()
@@ -113,9 +113,9 @@ public class DishMiniGame : MonoBehaviour
 		{
 			if (obj != null)
 			{
-				Image component = PopUp.Find("GlassPanel/circle").GetComponent<Image>();
-				component.sprite = (obj as Sprite);
-				component.DOFade(1f, 0.6f);
+				Image circle = PopUp.Find("GlassPanel/circle").GetComponent<Image>();
+				circle.sprite = (obj as Sprite);
+				circle.DOFade(1f, 0.6f);
 			}
 		});
 	}
@@ -151,9 +151,9 @@ public class DishMiniGame : MonoBehaviour
 
 	protected void showToolParticles(Vector3 pos)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstarUI"));
-		gameObject.transform.SetParent(GameObject.Find("/Canvas").transform, false);
-		gameObject.transform.position = pos;
+		GameObject particles = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstarUI"));
+		particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
+		particles.transform.position = pos;
 		AudioManager.Instance.PlaySoundEffect(GameData.Instance.projectPrivateSymbol + "/UI/shiny");
 	}
 
@@ -171,7 +171,7 @@ public class DishMiniGame : MonoBehaviour
 			{
 				Mask.DOFade(0f, 0.3f).OnComplete(delegate
 				{
-					UnityEngine.Object.Destroy(base.gameObject);
+					UnityEngine.Object.Destroy(gameObject);
 					if (_CallBack != null)
 					{
 						_CallBack(isfinishAll);

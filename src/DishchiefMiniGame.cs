@@ -85,7 +85,7 @@ public class DishchiefMiniGame : MonoBehaviour
 				handdire = value;
 				if (_Panel == null)
 				{
-					_Panel = base.transform.Find("PopUp/maskModel/Panel");
+					_Panel = transform.Find("PopUp/maskModel/Panel");
 				}
 				_Panel.localScale = new Vector3(handdire, 1f, 1f);
 			}
@@ -94,18 +94,18 @@ public class DishchiefMiniGame : MonoBehaviour
 
 	public static GameObject ShowMiniGame()
 	{
-		UnityEngine.Object original = ResourcesLoader.loadResources(GameData.Instance.projectPrivateSymbol + "/prefab/DishchiefMiniGame");
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
-		gameObject.transform.GetComponent<Canvas>().worldCamera = Camera.main;
-		return gameObject;
+		UnityEngine.Object prefab = ResourcesLoader.loadResources(GameData.Instance.projectPrivateSymbol + "/prefab/DishchiefMiniGame");
+		GameObject instance = UnityEngine.Object.Instantiate(prefab) as GameObject;
+		instance.transform.GetComponent<Canvas>().worldCamera = Camera.main;
+		return instance;
 	}
 
 	protected void Awake()
 	{
-		CloseBtn = base.transform.Find("PopUp/Close");
-		Mask = base.transform.Find("Mask").GetComponent<Image>();
-		PopUp = base.transform.Find("PopUp");
-		if ((bool)PopUp)
+		CloseBtn = transform.Find("PopUp/Close");
+		Mask = transform.Find("Mask").GetComponent<Image>();
+		PopUp = transform.Find("PopUp");
+		if (PopUp)
 		{
 			PopUp.localScale = Vector3.zero;
 		}
@@ -114,7 +114,7 @@ public class DishchiefMiniGame : MonoBehaviour
 		Mask.color = color;
 		AudioManager.Instance.PlaySoundEffect(GameData.Instance.projectPrivateSymbol + "/UI/pop_up_open");
 		Mask.DOFade(0.6f, 0.25f);
-		if ((bool)PopUp)
+		if (PopUp)
 		{
 			PopUp.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack).SetDelay(0.2f);
 		}
@@ -132,25 +132,25 @@ public class DishchiefMiniGame : MonoBehaviour
 
 	private void Start()
 	{
-		_frontMask = base.transform.Find("frontMask");
-		_Panel = base.transform.Find("PopUp/maskModel/Panel");
+		_frontMask = transform.Find("frontMask");
+		_Panel = transform.Find("PopUp/maskModel/Panel");
 		_chiefs = _Panel.GetComponentsInChildren<Image>();
 		// Delays the first hint until the popup's scale-in animation has mostly played.
 		Invoke("SetTouchBegan", 0.85f);
-		base.transform.GetComponentInChildren<DishChiefDrag>()._dragcallback = onDragCallBack;
+		transform.GetComponentInChildren<DishChiefDrag>()._dragcallback = onDragCallBack;
 	}
 
 	protected void showToolParticles(Vector3 pos)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstarUI"));
-		gameObject.transform.SetParent(GameObject.Find("/Canvas").transform, false);
-		gameObject.transform.position = pos;
+		GameObject particles = UnityEngine.Object.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstarUI"));
+		particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
+		particles.transform.position = pos;
 		AudioManager.Instance.PlaySoundEffect(GameData.Instance.projectPrivateSymbol + "/UI/shiny");
 	}
 
 	private void SetTouchBegan()
 	{
-		m_fingerTips = FingerTips.Create(base.transform);
+		m_fingerTips = FingerTips.Create(transform);
 		m_fingerTips.showTips(_chiefs[0].transform.Find("tipPos_1").position + new Vector3(0.5f, -0.45f, 0f), _chiefs[0].transform.Find("tipPos_2").position + new Vector3(0.5f, -0.45f, 0f), 0.6f, -1);
 	}
 
@@ -201,7 +201,7 @@ public class DishchiefMiniGame : MonoBehaviour
 		{
 			if (m_fingerTips == null)
 			{
-				m_fingerTips = FingerTips.Create(base.transform);
+				m_fingerTips = FingerTips.Create(transform);
 			}
 			// The hint is moved to the next step's own tip points instead of being recreated.
 			m_fingerTips.showTips(_chiefs[touchNum].transform.Find("tipPos_1").position + new Vector3(0.5f, -0.45f, 0f), _chiefs[touchNum].transform.Find("tipPos_2").position + new Vector3(0.5f, -0.45f, 0f), 0.6f, -1);
@@ -217,14 +217,14 @@ public class DishchiefMiniGame : MonoBehaviour
 			// reads it.
 			if (_chiefs[_chiefs.Length - 1].color.a < 0.5f)
 			{
-				float num = Vector2.Distance(endpos, beganpos);
+				float distance = Vector2.Distance(endpos, beganpos);
 				// Short swipes and off-angle swipes reset the lock and allow another try without
 				// advancing.
-				if (num > (float)_dragcheckdata[touchNum].distance)
+				if (distance > _dragcheckdata[touchNum].distance)
 				{
-					Vector2 to = endpos - beganpos;
-					float num2 = Vector2.Angle(new Vector2(to.x * (float)handdire, to.y), _dragcheckdata[touchNum].axle);
-					if (num2 < (float)_dragcheckdata[touchNum].angle)
+					Vector2 swipe = endpos - beganpos;
+					float angle = Vector2.Angle(new Vector2(swipe.x * handdire, swipe.y), _dragcheckdata[touchNum].axle);
+					if (angle < _dragcheckdata[touchNum].angle)
 					{
 						touchNum++;
 						// Step three gets a longer move, scale and rotate before the cross-fade,
@@ -286,7 +286,7 @@ public class DishchiefMiniGame : MonoBehaviour
 			{
 				Mask.DOFade(0f, 0.3f).OnComplete(delegate
 				{
-					UnityEngine.Object.Destroy(base.gameObject);
+					UnityEngine.Object.Destroy(gameObject);
 					if (_CallBack != null)
 					{
 						// True only when the fold sequence completed; closing early reports false.

@@ -88,7 +88,7 @@ public class ShoesMiniGame : MonoBehaviour
     /// <param name="pos"></param>
     protected void showToolParticles(Vector3 pos)
     {
-        GameObject particles = (GameObject)GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstarUI"));
+        GameObject particles = GameObject.Instantiate(Resources.Load<GameObject>(GameData.Instance.projectPrivateSymbol + "/1toolstarUI"));
         particles.transform.SetParent(GameObject.Find("/Canvas").transform, false);
         particles.transform.position = pos;
         //播放音效
