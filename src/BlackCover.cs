@@ -18,7 +18,7 @@ public class BlackCover : MonoBehaviour
 
     private string _typeaudio = null;
 
-    private int _unm = 0;
+    private int _frameCount = 0;
     private int _wordLength = 0;
     private string _word = @"What does this ""Moon"" mean? Who is behind all of this? How does he/she know everyone's secret? Let's find out in our next game!";
 
@@ -47,10 +47,10 @@ public class BlackCover : MonoBehaviour
         {
             // One character every 4 frames, so at 60 fps the text grows by about 15 characters per
             // second.
-            _unm++;
-            if (_unm > 3)
+            _frameCount++;
+            if (_frameCount > 3)
             {
-                _unm = 0;
+                _frameCount = 0;
                 _wordLength++;
                 _Text.text = _word.Substring(0, _wordLength);
                 // Reaching full length stops the typing loop and sound; the callback fires 0.8 s

@@ -41,8 +41,8 @@ public class DialogPopManager : UIManager
 	private Coroutine m_againCoroutine;
 	public static DialogPopManager Show (string csvPath, System.Action endcb = null, System.Action<int> playcb = null, System.Action<int> stopcb = null)
 	{
-        Object result = ResourcesLoader.loadResources(GameData.Instance.projectPrivateSymbol + "/DialogPop");
-        GameObject go = Instantiate(result) as GameObject;
+        Object prefab = ResourcesLoader.loadResources(GameData.Instance.projectPrivateSymbol + "/DialogPop");
+        GameObject go = Instantiate(prefab) as GameObject;
 		(go.transform.GetComponent<Canvas> ()).worldCamera = Camera.main;
 		var popup = go.GetComponent<DialogPopManager> ();
 		popup.initListData(csvPath, endcb, playcb, stopcb);
@@ -119,10 +119,10 @@ public class DialogPopManager : UIManager
 
 	protected override void OnDisable()
 	{
-		UIButtonDown uibuttonDown = _pushOut.GetComponentInChildren<UIButtonDown>();
-		if (uibuttonDown != null)
+		UIButtonDown skipButton = _pushOut.GetComponentInChildren<UIButtonDown>();
+		if (skipButton != null)
 		{
-			uibuttonDown.RemoveListener(btnTouchListener);
+			skipButton.RemoveListener(btnTouchListener);
 		}
 	}
 

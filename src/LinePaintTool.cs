@@ -44,8 +44,7 @@ public class LinePaintTool : BaseTool {
         // A triggerPos, when set, overrides the drag target as the pen tip.
         Transform pos = m_drag.triggerPos == null ? m_drag.dragTarget : m_drag.triggerPos;
         // The canvas takes screen coordinates, so the world tip is projected through Camera.main.
-        Vector3 v1 = Camera.main.WorldToScreenPoint(pos.position);
-        painterCanvas.Drawing(v1);
+        painterCanvas.Drawing(Camera.main.WorldToScreenPoint(pos.position));
 
     }
 

@@ -162,7 +162,7 @@ public class T1DragCheck : CollisionTriggerTool
         _isAddNum = false;
     }
 
-    void finishOnce(int num)
+    void finishOnce(int changeNum)
     {
         _onFinishOnceEvent.Invoke();
     }

@@ -47,11 +47,11 @@ public class TrashCanContral : MonoBehaviour {
 		// back to 0 over 0.6 s.
 		if (!playingshake) {
 			playingshake = true;
-			Sequence _colorMask = DOTween.Sequence();
-			_colorMask.Append(_trashCanTr.DOLocalRotate(new Vector3(0,0,-30),0.15f));
-			_colorMask.Append(_trashCanTr.DOLocalRotate(new Vector3(0,0,30f),0.3f));
-			_colorMask.Append(_trashCanTr.DOLocalRotate(new Vector3(0,0,0f),0.15f));
-			_colorMask.OnComplete(()=>{
+			Sequence shakeSequence = DOTween.Sequence();
+			shakeSequence.Append(_trashCanTr.DOLocalRotate(new Vector3(0,0,-30),0.15f));
+			shakeSequence.Append(_trashCanTr.DOLocalRotate(new Vector3(0,0,30f),0.3f));
+			shakeSequence.Append(_trashCanTr.DOLocalRotate(new Vector3(0,0,0f),0.15f));
+			shakeSequence.OnComplete(()=>{
 				playingshake = false;
 			});
 		}
